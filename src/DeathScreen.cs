@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class DeathScreen : MonoBehaviour
+{
+    public static DeathScreen Instance;
+    [SerializeField]
+    private GameObject parent;
+    private void Awake()
+    {
+        Instance = this;
+    }
+    /// <summary>
+    /// Only acts when the screen is hidden, so repeated deaths do not replay the sound or reset the
+    /// fade.
+    /// </summary>
+    public void ShowDeathScrren()
+    {
+        if (!parent.activeSelf)
+        {
+            PlayerMovement.Instance.GetComponent<AbilityController>().IsDead = true;
+            // Alpha starts at 0 before activating, so the screen fades in over one second rather
+            // than appearing at once.
+            GetComponent<CanvasGroup>().alpha = 0;
+            parent.SetActive(true);
+            Sounds.PlaySound(Sounds.Sound.PlayerDeath);
+            GetComponent<CanvasGroup>().LeanAlpha(1, 1);
+        }
+    }
+    /// <summary>
+    /// The player goes back to the checkpoint first and then gets movement and health back; every
+    /// other HealtController is reset with true.
+    /// </summary>
+    private void ResetPlayer()
+    {
+        PlayerMovement.Instance.GetComponent<Animator>().SetTrigger("OffDead");
+        SaveManager.Instance.BackToCheckpoint();
+        PlayerMovement.Instance.GetComponent<AbilityController>().CanMove = true;
+        PlayerMovement.Instance.GetComponent<AbilityController>().CanChargeAtack = true;
+        PlayerMovement.Instance.GetComponent<AbilityController>().IsDead = false;
+        PlayerMovement.Instance.GetComponent<HealtController>().ResetHealt();
+        foreach (HealtController t in FindObjectsOfType<HealtController>())
+        {
+            if (t != PlayerMovement.Instance.GetComponent<HealtController>())
+            {
+                t.ResetHealt(true);
+            }
+        }
+    }
+    public void OpenScreen()
+    {
+        parent.SetActive(true);
+    }
+    public void CloseScreen()
+    {
+        parent.SetActive(false);
+        ResetPlayer();
+    }
+    public void End()
+    {
+        LevelManager.Instance.LoadScene("Subtitles");
+    }
+}

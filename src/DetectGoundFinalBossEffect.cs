@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class DetectGoundFinalBossEffect : MonoBehaviour
+{
+    float distance = 0;
+
+    [SerializeField]
+    private LayerMask grondLayer;
+
+    void Start()
+    {
+        GetGround();
+    }
+    /// <summary>
+    /// Casts down with a reach growing 0.1 per pass until ground is hit; e.g. a hit on the 13th
+    /// pass uses reach 1.2.
+    /// </summary>
+    public void GetGround()
+    {
+        bool isGround = false;
+        while(!isGround)
+        {
+            // Spustíme Raycast dolu
+            RaycastHit2D gorund = Physics2D.Raycast(transform.position, Vector2.down, distance, grondLayer);
+            if (gorund.collider == null)
+            {
+                distance += 0.1f; // Zvýšíme vzdálenost, pokud není nalezen kolider
+            }
+            else
+            {
+                isGround = true;
+                // Drops by the whole reach rather than the hit point, so it lands up to 0.1 below
+                // the surface.
+                transform.position = new Vector2(transform.position.x, transform.position.y - distance);
+            }
+        }
+    }
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class FootStepSwapper : MonoBehaviour
+{
+    void Start()
+    {
+       
+    }
+
+   
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,118 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Fires one spread volley and then destroys its own object.
+/// </summary>
+public class NormalShooting : MonoBehaviour
+{
+    public static NormalShooting Instance;
+
+    [SerializeField] private LayerMask enemyLayer;
+    [SerializeField] private float viewDistance = 10f;
+    [SerializeField] private float cooldown = 1f;
+    [SerializeField] private float bulletSpeed = 1f;
+    [SerializeField] private float timeOnDestroy = 1f;
+    [SerializeField] private int countBullets = 1;
+    [SerializeField] private float radius = 1f;
+    [SerializeField] private GameObject xpPrefab;
+    [SerializeField, ReadOnly] private Collider2D[] enemies;
+    [SerializeField, ReadOnly] private Vector3 direction;
+    [SerializeField] float angle;
+    [SerializeField, ReadOnly] private List<float> distances;
+    [SerializeField] private float projectileSpread = 5f;
+
+    public bool shooting;
+    private bool canShoot = true;
+
+    private float timerCooldown;
+
+    private bool isRandom;
+
+    [SerializeField] private int damage;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    private void Update()
+    {
+        if (shooting)
+        {
+            shooting = false;
+            // The fixed 90° z rotation is added to every bullet angle.
+            transform.eulerAngles = new Vector3(0f, 0f, 90f);
+            StartCoroutine(Shoot());
+        }
+    }
+
+    /// <summary>
+    /// A count of 0 gives an infinite step and no bullets, without an error.
+    /// </summary>
+    public void SetNewValues(int number)
+    {
+        transform.eulerAngles = new Vector3(0f, 0f, 90f);
+        countBullets = number;
+        StartCoroutine(Shoot());
+    }
+
+    IEnumerator Shoot()
+    {
+        // Unless direction is set, Atan2(0, 0) is 0. The spread is divided by the count, not the
+        // count minus 1. Example: spread 5 and 5 bullets give step 1 and angles 92.5, 91.5, 90.5,
+        // 89.5, 88.5.
+        float aimAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + projectileSpread / 2;
+        float angleStep = projectileSpread / countBullets;
+
+        for (int i = 0; i < countBullets; i++)
+        {
+            float projectileAmim = aimAngle - angleStep * i + transform.eulerAngles.z;
+            // Each bullet is rotated to its travel angle plus 90°.
+            var obj = Instantiate(xpPrefab, transform.position, Quaternion.Euler(0f, 0f, projectileAmim+90));
+
+            obj.GetComponent<Collider2D>().isTrigger = true;
+            // Speed is radius times bulletSpeed.
+            obj.GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Cos(projectileAmim * Mathf.Deg2Rad), Mathf.Sin(projectileAmim * Mathf.Deg2Rad)) * radius * bulletSpeed;
+        }
+
+
+
+        // The object is destroyed 0.1 s later, which also ends this coroutine.
+        timerCooldown = Time.time + cooldown;
+        yield return new WaitForSeconds(0.1f);
+        canShoot = true;
+        Destroy(gameObject);
+    }
+
+    void OnDrawGizmos()
+    {
+        Gizmos.DrawWireSphere(transform.position, viewDistance);
+        Gizmos.color = Color.red;
+
+        for (int i = 0; i < countBullets; i++)
+        {
+            try
+            {
+                Gizmos.DrawRay(transform.position, direction);
+            }
+            catch { }
+        }
+        Gizmos.color = Color.green;
+        Gizmos.DrawWireSphere(transform.position, radius);
+
+        Gizmos.color = Color.red;
+
+        // Repeats Shoot's angle maths to mark each bullet direction at distance radius.
+        float aimAngle2 = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + projectileSpread / 2;
+        float angleStep2 = projectileSpread / countBullets;
+
+        for (int i = 0; i < countBullets; i++)
+        {
+            float projectileAmim = aimAngle2 - angleStep2 * i + transform.eulerAngles.z;
+            Gizmos.DrawWireSphere((Vector2)transform.position + new Vector2(Mathf.Cos(projectileAmim * Mathf.Deg2Rad), Mathf.Sin(projectileAmim * Mathf.Deg2Rad)) * radius, 0.3f);
+
+        }
+    }
+}

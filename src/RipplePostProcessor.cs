@@ -1,0 +1,66 @@
+using UnityEngine;
+
+public class RipplePostProcessor : MonoBehaviour
+{
+    public static RipplePostProcessor Instance;
+    [SerializeField] private Material RippleMaterial;
+    private float Amount;
+    public float MaxAmount = 50;
+    [Range(0, 1)]
+    public float Friction = 0.9f;
+    [SerializeField] private float Size = 0.1f;
+    bool go = false;
+
+
+    void Awake()
+    {
+        MaxAmount = 0.35f;
+        Instance = this;
+    }
+    public void ResetAmount()
+    {
+        go = false;
+        Amount = MaxAmount;
+    }
+
+    public void RipplEffect()
+    {
+
+        RippleMaterial.SetFloat("_Size", Size);
+        float halfheight = Screen.height / 2.0f;
+        float halfwidth = Screen.width / 2.0f;
+        Amount = 0.0f;
+        Vector3 v = new Vector2(halfheight, halfwidth);
+        try
+        {
+             v = Camera.main.ScreenToViewportPoint(Camera.main.WorldToScreenPoint(PlayerMovement.Instance.transform.position));
+        }
+        catch
+        {
+
+        }
+        
+        RippleMaterial.SetVector("_FocalPoint", new Vector2(v.x, v.y));
+        go = true;
+    }
+    void Update()
+    {
+        if (go)
+        {
+            RippleMaterial.SetFloat("_Amount", Amount);
+            Amount += Friction;
+            if (Amount > MaxAmount)
+            {
+                RippleMaterial.SetFloat("_Size", 0f);
+                go = false;
+            }
+        }
+
+
+    }
+
+    void OnRenderImage(RenderTexture source, RenderTexture destination)
+    {
+        Graphics.Blit(source, RippleMaterial);
+    }
+}
