@@ -39,6 +39,7 @@ public class Collector : MonoBehaviour
         {
             radiusCollect = defaltRadius;
         }
+        MoveToPlayer();
         DestroyToPlayer();
     }
 

@@ -115,6 +115,7 @@ public class GameManager : MonoBehaviour
         {
             lastPoints = SkillPoints;
             SaveManager.Instance.data.skillPoints = SkillPoints; 
+            SkillPointsScript.Instance.SetSkillPoints(SkillPoints);
         }
     }
 

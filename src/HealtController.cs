@@ -472,7 +472,7 @@ public class HealtController : MonoBehaviour
     /// <summary>
     /// The flag is read and reset inside TakeDamage, so the suppression lasts only this one hit.
     /// </summary>
-    public void TakeDamageNoKnockback(float damage, bool isEnemy)
+    public void TakeDamageNoKnockback(float damage, bool isEnemy = false)
     {
         canKnockbackToPlayer = false;
         TakeDamage(damage, isEnemy, transform);
@@ -585,7 +585,7 @@ public class HealtController : MonoBehaviour
     /// <summary>
     /// withMax returns a 0–1 fraction for bars; otherwise the raw value.
     /// </summary>
-    public float GetCurrentHealt(bool withMax)
+    public float GetCurrentHealt(bool withMax = false)
     {
         if (withMax)
         {

@@ -22,7 +22,11 @@ public class PushObj : MonoBehaviour
     
     void Update()
     {
-        
+        if (Input.GetKeyDown(KeyCode.E) && !joinedOnBlock && IsObj(out Collider2D col))
+        {
+            animator.SetBool("IsGrabing", true);
+            JoinToObj(col);
+        }
     }
 
     private bool IsObj(out Collider2D result)
