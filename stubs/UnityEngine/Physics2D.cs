@@ -170,6 +170,10 @@ namespace UnityEngine
 
         static bool Ignored(Collider2D a, Collider2D b) => ignored.Count > 0 && ignored.Contains(a.gameObject.layer * 32 + b.gameObject.layer);
 
+        // As Unity's Joint2D.enableCollision (false by default): a jointed body does not collide with its connected body.
+        static bool Jointed(Rigidbody2D r, Rigidbody2D b, Dictionary<Rigidbody2D, Joint2D> joints) =>
+            r != null && joints.TryGetValue(r, out var j) && ReferenceEquals(j.connectedBody, b);
+
         static bool Under(Transform t, Transform root)
         {
             for (; t != null; t = t.parent)
@@ -223,7 +227,7 @@ namespace UnityEngine
                     foreach (var o in own)
                         foreach (var x in cs)
                         {
-                            if (x.isTrigger || Ignored(o, x) || Under(x.transform, t)) continue;
+                            if (x.isTrigger || Ignored(o, x) || Under(x.transform, t) || Jointed(rbOf[x], B, joints)) continue;
                             Area a = o.Shape(), s = S[x];
                             float d = Pen(a, s, out float nx, out float ny, mx, my);
                             if (d <= 0) continue;
