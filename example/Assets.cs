@@ -65,7 +65,8 @@ static class Assets
             steps.name = name;
             steps.jumpSound = Clip(name + "Jump");
             steps.landSound = Clip(name + "Land");
-            steps.footstepSounds.Add(Clip(name + "Step"));
+            steps.footstepSounds.Add(Clip(name + "Step1"));
+            steps.footstepSounds.Add(Clip(name + "Step2"));
             Host.RegisterResource("FootstepCollections/" + name, steps);
         }
 

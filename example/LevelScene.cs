@@ -88,7 +88,8 @@ public static class LevelScene
     {
         scene = sceneName;
         Prefabs();
-        Box("Ground", null, 250, -0.5f, 540, 1, Ground);
+        // TerrainChecker picks the footstep set whose name is the ground's tag.
+        Box("Ground", null, 250, -0.5f, 540, 1, Ground).tag = scene == "Forest" ? "Grass" : scene == "Cave" ? "Stone" : "Dirt";
         Box("WallLeft", null, -8, 6, 1, 14, Wall);
         Box("WallRight", null, 505, 6, 1, 14, Wall);
         Hud();

@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     static void Main(string[] args)
     {
@@ -17,11 +17,7 @@ static class Program
         Host.PersistentDataPath = d >= 0 && d + 1 < args.Length ? args[d + 1]
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-example");
         Directory.CreateDirectory(Host.PersistentDataPath);
-        Host.RegisterScene("menu", MenuScene.Build);
-        Host.RegisterScene("Subtitles", SubtitlesScene.Build);
-        foreach (string name in new[] { "VillageLife", "VillageDeath", "Forest", "Cave", "City", "TutorialScene" })
-            Host.RegisterScene(name, () => LevelScene.Build(name));
-        Assets.Register();
+        Setup();
         Host.LoadSceneNow("menu");
         Host.Frame();
         string line;
@@ -36,8 +32,18 @@ static class Program
         if (!Host.QuitRequested) Application.Quit();
     }
 
+    // Registers the scenes and the Resources assets (tests call it too).
+    public static void Setup()
+    {
+        Host.RegisterScene("menu", MenuScene.Build);
+        Host.RegisterScene("Subtitles", SubtitlesScene.Build);
+        foreach (string name in new[] { "VillageLife", "VillageDeath", "Forest", "Cave", "City", "TutorialScene" })
+            Host.RegisterScene(name, () => LevelScene.Build(name));
+        Assets.Register();
+    }
+
     // One command; each one ends with at least one frame so that key and button edges register.
-    static void Run(string[] w)
+    public static void Run(params string[] w)
     {
         string a = w.Length > 1 ? w[1] : "";
         switch (w[0])

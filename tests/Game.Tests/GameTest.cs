@@ -30,6 +30,15 @@ public abstract class GameTest : IDisposable
         try { Directory.Delete(dataDir, true); } catch (IOException) { }
     }
 
+    // The start as a player meets it: the example's scenes and assets, the menu loaded.
+    protected static void StartGame() { Program.Setup(); Host.LoadSceneNow("menu"); Host.Frame(); }
+
+    // Typed commands of the example (`click NewGame`, `hold d`, `wait 60`, ...), one per line.
+    protected static void Play(params string[] lines) { foreach (string l in lines) Program.Run(l.Split(' ')); }
+
+    // A new game from the menu, past the jump pickup's message and the village cutscene.
+    protected static void NewGame() { StartGame(); Play("click NewGame", "wait 10", "click MsgOk", "wait 240"); }
+
     protected static void Key(KeyCode key) { Host.SetKey(key, true); Host.Frame(); Host.SetKey(key, false); Host.Frame(); }
     protected static void Click(int button) { Host.SetMouseButton(button, true); Host.Frame(); Host.SetMouseButton(button, false); Host.Frame(); }
 
