@@ -57,6 +57,7 @@ public class SpikeUp : MonoBehaviour
     {
         bool b = false;
         // Registers each UniqueID only once in the save manager's list, even if Start runs again.
+        SaveManager.Instance.spikesAll.RemoveAll(k => k == null);
         foreach(var k in SaveManager.Instance.spikesAll)
         {
             if (GetComponent<UniqueID>().ID.ToString() == k.GetComponent<UniqueID>().ID.ToString())
