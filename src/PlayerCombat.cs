@@ -179,6 +179,7 @@ public class PlayerCombat : MonoBehaviour
 
     private void AttackCharge()
     {
+        if (!isCharging) return;
         setted = false;
         // Weak charges are raised to minScale in size, but damage still uses the raw charge.
         if (currentAttackCharge / maxAttackCharge < minScale)

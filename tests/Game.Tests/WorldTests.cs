@@ -1,0 +1,262 @@
+using System;
+using System.Linq;
+using Cinemachine;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Issue 6, jobs 10-17, 23, 24: enemies, bosses, XP, skill tree, shrines, inventory, NPCs, fairy, effects, editor helpers.
+public class WorldTests : GameTest
+{
+    static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.name == name);
+    static Transform Player => PlayerMovement.Instance.transform;
+    static void At(float x) => Player.position = new Vector3(x, 1, 0);
+    static bool Shown(string name) => Find<Transform>(name).gameObject.activeSelf;
+    static string Message => Host.Get<TextMeshProUGUI>(MSGBox.Instance, "textMain").text;
+
+    // The player keeps stepping up to the enemy and swinging the sword.
+    static void Slay(HealtController enemy)
+    {
+        for (int i = 0; i < 40 && enemy; i++) { At(enemy.transform.position.x - 2.3f); Play("mouse 0", "wait 30"); }
+        Assert.True(enemy == null);
+    }
+
+    // Animation events (the art is missing) are called as the clips would.
+    [Theory]
+    [InlineData(typeof(EnemyPatrol), 4, "")]
+    [InlineData(typeof(SlimeEnemy), 1, "")]
+    [InlineData(typeof(DashEnemy), 4, "")]
+    [InlineData(typeof(InsectEnemy), 3, "")]
+    [InlineData(typeof(KnightEnemy), 3, "Charge CanTakeDamage")]
+    [InlineData(typeof(FinalEnemy), 6, "")]
+    public void EnemyHurtsTheNearPlayerAndDiesToTheSword(Type type, float dx, string animationEvents)
+    {
+        NewGame();
+        var script = Object.FindObjectsOfType<MonoBehaviour>().First(m => m.GetType() == type);
+        var enemy = script.GetComponent<HealtController>();
+        var health = Player.GetComponent<HealtController>();
+        At(enemy.transform.position.x - dx);
+        Play("wait 60");
+        foreach (string e in animationEvents.Split(' ', StringSplitOptions.RemoveEmptyEntries)) Host.Call(script, e);
+        for (int i = 0; i < 15 && health.GetCurrentHealt() == 100; i++) Play("wait 20");
+        Assert.True(health.GetCurrentHealt() < 100);
+        Slay(enemy);
+    }
+
+    [Fact]
+    public void KnightArenaClosesWithFightMusicAndLasersAndTheMainBossDeathPlaysTheEnd()
+    {
+        NewGame();
+        var knight = Find<HealtController>("Knight");
+        At(303);
+        Play("wait 30");
+        Assert.True(Shown("ArenaWallLeft") && Shown("ArenaWallRight"));
+        Assert.False(DontDestroyThis1.Instance.go);
+        Assert.Equal("BackgroundSoundFirstBossFightLife", DontDestroyThis1.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.True(Player.GetComponent<HealtController>().GetCurrentHealt() < 100);
+        Slay(knight);
+        Assert.False(Shown("ArenaWallLeft") || Shown("ArenaWallRight"));
+        Assert.True(DontDestroyThis1.Instance.go);
+
+        var boss = Find<MainBossEnemy>("MainBoss");
+        var health = Player.GetComponent<HealtController>();
+        health.AddHeal(100);
+        At(385);
+        Play("wait 60");
+        Host.Call(boss, "DashStart");
+        Play("wait 60");
+        Assert.Equal(85, health.GetCurrentHealt());
+        Slay(boss.GetComponent<HealtController>());
+        Assert.True(SaveManager.Instance.isCutScene);
+        Play("wait 250");
+        Assert.True(Host.Get<GameObject>(DeathScreen.Instance, "parent").activeSelf);
+    }
+
+    // Job 12: 90 XP before the kill, so the 2-4 orbs of 10 XP it drops make the level.
+    [Fact]
+    public void DeadEnemyDropsXPOrbsThatFlyToThePlayerAndMakeALevel()
+    {
+        NewGame();
+        LevelSystem.Instance.AddXP(90);
+        var enemy = Find<HealtController>("EnemyPatrol");
+        Slay(enemy);
+        var orbs = Object.FindObjectsOfType<AddXPPoints>().Where(o => o.name == "XP(Clone)").ToList();
+        Assert.InRange(orbs.Count, 2, 4);
+        Play("wait 120");
+        Assert.All(orbs, o => Assert.True(o == null));
+        Assert.Equal(1, LevelSystem.Instance.currentLevel);
+        Assert.Equal(orbs.Count * 10 - 10, LevelSystem.Instance.currentXP);
+        Assert.Equal(1, GameManager.Instance.SkillPoints);
+        Assert.Equal(1, SkillPointsScript.Instance.transform.childCount);
+    }
+
+    [Fact]
+    public void KOpensTheSkillTreeWithTimeStoppedItsButtonsShowTheirCardAndZZoomsOutInTheForest()
+    {
+        NewGame();
+        Play("key k");
+        Assert.True(Shown("SkillTreePanel"));
+        Assert.Equal(0, Time.timeScale);
+        Play("enter Combo");
+        Assert.True(Shown("CardParent"));
+        Assert.Equal("Kombo", Find<TextMeshProUGUI>("AbilityName").text);
+        Assert.Equal("Cena: 2", Find<TextMeshProUGUI>("AbilityPrice").text);
+        Play("exit Combo", "key k", "wait 30");
+        Assert.False(Shown("CardParent"));
+        Assert.False(Shown("SkillTreePanel"));
+        Assert.Equal(1, Time.timeScale);
+
+        var lens = Find<CinemachineVirtualCamera>("CM vcam1");
+        Play("key z", "wait 30");
+        Assert.Equal(10, lens.m_Lens.OrthographicSize);
+        LevelManager.Instance.LoadScene("Forest");
+        Play("wait 60", "key z", "wait 30");
+        Assert.Equal(15, Find<CinemachineVirtualCamera>("CM vcam1").m_Lens.OrthographicSize);
+    }
+
+    // Holding a skill tree button for its charge and a second buys the ability, if the points and the jump order allow.
+    [Theory]
+    [InlineData("Magnet", 0, false, 0, "Nemáš dostatek bodů")]
+    [InlineData("Magnet", 1, false, 0, "Získal jsi novou schopnost\n<U>Magnet</U>")]
+    [InlineData("DoubleJump", 5, true, 5, "Nemáš dostatek bodů nebo navlastníš předchozí úroveň")]
+    [InlineData("TripleJump", 5, false, 5, "Nemáš dostatek bodů nebo navlastníš předchozí úrovňe")]
+    [InlineData("DoubleJump", 5, false, 3, "Získal jsi novou schopnost\n<U>Dvojskok</U>")]
+    public void HoldingAnAbilityButtonBuysItForSkillPointsInJumpOrder(string ability, int points, bool noOneJump, int left, string message)
+    {
+        NewGame();
+        GameManager.Instance.SkillPoints = points;
+        Assets.OneJump.unlocked = !noOneJump;
+        Play("key k", "down " + ability, "wait 140", "up " + ability);
+        Assert.Equal(left, GameManager.Instance.SkillPoints);
+        Assert.Equal(left < points, Assets.Abilities.First(a => a.Id == ability).unlocked);
+        Assert.Equal(message, Message);
+    }
+
+    // The jump pickup at x=3 was walked into at the start; the shrine wants E, and the save keeps it taken.
+    [Fact]
+    public void EAtTheShrineUnlocksDashWhichTheSaveKeeps()
+    {
+        NewGame();
+        Assert.True(Assets.OneJump.unlocked);
+        Assert.DoesNotContain(Object.FindObjectsOfType<GiveNewAbility>(), g => g.name == "JumpPickup");
+        var id = Find<UniqueID>("Shrine");
+        At(63);
+        Play("wait 5");
+        Assert.True(Find<TextMeshPro>("ShrineText").gameObject.activeSelf);
+        Assert.False(Assets.Dash.unlocked);
+        Play("key e");
+        Assert.True(Assets.Dash.unlocked);
+        Assert.Equal("Získal jsi novou schopnost\n<U>Úskok</U>", Message);
+
+        Play("click MsgOk", "wait 70", "key escape", "click MainMenu", "wait 10", "click Continue", "wait 60");
+        Assert.True(Find<UniqueID>("Shrine") != id);
+        Assert.DoesNotContain(Object.FindObjectsOfType<GiveNewAbility>(), g => g.name == "Shrine");
+    }
+
+    [Fact]
+    public void CrystalsFlyIntoOneStackWhoseSlotShowsTheItemCardAndIsSaved()
+    {
+        NewGame();
+        var crystal = Find<ItemOnGround>("Crystal").gameObject;
+        Object.Instantiate(crystal, new Vector3(79, 0.5f, 0), Quaternion.identity);
+        At(76);
+        Play("wait 120");
+        Assert.Equal(2, Assert.Single(InventoryManager.Instance.Items).amount);
+        Assert.Contains("\"amount\":2", Assert.Single(SaveManager.Instance.data.ItemsInInventory));
+        Play("click Inventory");
+        Assert.True(Shown("InventoryPanel"));
+        var slot = Assert.Single(InventoryManager.Instance.ItemsUI);
+        Play("enter " + slot.name);
+        Assert.True(Shown("ItemInfoWindow"));
+        Assert.Equal("Krystal", Find<TextMeshProUGUI>("ItemName").text);
+        Assert.Equal("2", Find<TextMeshProUGUI>("ItemAmount").text);
+        Play("exit " + slot.name, "click Inventory");
+        Assert.False(Shown("InventoryPanel"));
+    }
+
+    // The level's NPC talks as it is; made the witch, it plays her cutscene once, whose signal dissolves her.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void NearTheNpcTheDialogTypesEachSentenceAndTheWitchPlaysHerCutsceneOnce(bool witch)
+    {
+        NewGame();
+        Host.Set(Find<NPCController>("NPC"), "isWitch", witch);
+        var body = Add<DissolveEffect>(Obj("WitchBody", 50, 1), ("material", new Material()));
+        var text = Find<TextMeshProUGUI>("DialogText");
+        At(48);
+        Play("wait 10");
+        Assert.True("Vítej, poutníku.".StartsWith(text.text) && text.text.Length is > 1 and < 10);
+        Assert.False(Shown("Next"));
+        Play("wait 20");
+        Assert.Equal("Vítej, poutníku.", text.text);
+        Play("click Next", "mouse 0");
+        Assert.Equal("Za vesnicí číhají nestvůry. Dávej na sebe pozor!", text.text);
+        Play("click Next");
+        Assert.False(Shown("DialogPanel"));
+        Assert.Equal(witch, SaveManager.Instance.isCutScene);
+        Assert.Equal(witch, SaveManager.Instance.data.witchIsCompleted);
+        if (witch) body.Dissolve();
+        Play("wait 130");
+        Assert.False(SaveManager.Instance.isCutScene);
+        Assert.Equal(witch, body == null);
+    }
+
+    // Points 22, 25, 37, 40: the fairy flies through the even point, typing the next text, and rests and saves at the odd one.
+    [Fact]
+    public void FairyCheckSendsTheFairyThroughTheEvenPointToRestAtTheOddOneWithTheNextTextTyped()
+    {
+        NewGame();
+        var fairy = FairyController.Instance.transform;
+        var data = SaveManager.Instance.data;
+        Play("hold d", "wait 120", "release d", "wait 85");
+        Assert.InRange(fairy.position.x, 22, 24.5f);
+        Assert.NotEqual("", Find<TextMeshProUGUI>("FairyText1").text);
+        Play("wait 120");
+        Assert.Equal(24.5f, fairy.position.x, 2);
+        Assert.Equal("Ahoj! Jsem víla a povedu tě. Jdi dál doprava.", Find<TextMeshProUGUI>("FairyText1").text);
+        Assert.Equal("", Find<TextMeshProUGUI>("FairyText2").text);
+        Assert.Equal((1, 1), (data.currentFairyCheck, data.currentFairyText));
+        Assert.Equal(JsonUtility.ToJson(fairy.position), data.fairyPosition);
+        Assert.Contains("VillageLife/FairyCheck1", data.destroyedChecksFairy);
+    }
+
+    [Fact]
+    public void BackgroundLayersFollowTheCameraByTheirFactorAndBloodOnAHitFades()
+    {
+        NewGame();
+        var cam = Find<Camera>("Main Camera").transform;
+        var layers = new[] { 1, 2, 3 }.Select(i => Find<ParallaxLayer>("BackgroundLayer" + i)).ToArray();
+        float cam0 = cam.position.x;
+        Play("hold d", "wait 60", "release d", "wait 30");
+        float moved = cam.position.x - cam0;
+        Assert.True(moved > 5);
+        foreach (var l in layers) Assert.Equal(l.parallaxFactor * moved, l.transform.position.x, 2);
+
+        At(172.5f);
+        Play("mouse 0", "wait 5");
+        var blood = Object.FindObjectOfType<Blood>().GetComponent<SpriteRenderer>();
+        Assert.Equal(255, ((Color32)blood.color).a);
+        Play("wait 120");
+        Assert.Equal(251, ((Color32)blood.color).a);
+    }
+
+    // The inspector ticks `start` and Unity sends OnValidate.
+    [Fact]
+    public void EditorHelpersRegenerateUniqueIdsApplyAFontToEveryTextAndSpaceBossEffects()
+    {
+        NewGame();
+        var font = new TMP_FontAsset();
+        var row = new[] { Obj("A"), Obj("B"), Obj("C") }.Select(o => o.transform).ToList();
+        var helpers = Obj("Helpers", 10, 2);
+        Add<TestingScript>(helpers, ("start", true));
+        Add<ForEasyWork>(helpers, ("font", font), ("start", true));
+        Add<EffectsBossScript>(helpers, ("spacing", 2f), ("transforms", row), ("start", true));
+        foreach (var helper in helpers.GetComponentsInChildren<MonoBehaviour>()) Host.Call(helper, "OnValidate");
+
+        Assert.DoesNotContain(Object.FindObjectsOfType<UniqueID>(), u => u.ID.StartsWith("VillageLife/"));
+        Assert.All(Object.FindObjectsOfType<TMP_Text>(true), t => Assert.Same(font, t.font));
+        Assert.Equal(new[] { 10f, 12f, 14f }, row.Select(t => t.position.x));
+    }
+}
