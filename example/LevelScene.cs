@@ -313,7 +313,7 @@ public static class LevelScene
 
         Util.Add<PushObj>(player, ("forceMagnitude", 2f), ("sticky", new PhysicsMaterial2D()), ("push", new PhysicsMaterial2D()),
             ("pushableLayer", Mask(Pushable)), ("radiusCheck", 0.4f), ("checkObj", Util.Obj("PushCheck", p, 0.7f, 0.5f).transform));
-        Util.Add<AbilityController>(player, ("BlinkItem", Assets.Blink), ("DashItem", Assets.Dash), ("OneJumpItem", Assets.OneJump),
+        Util.Add<AbilityController>(player, ("Glide", true), ("BlinkItem", Assets.Blink), ("DashItem", Assets.Dash), ("OneJumpItem", Assets.OneJump),
             ("DoubleJumpItem", Assets.DoubleJump), ("TripleJumpItem", Assets.TripleJump), ("ChargeAttackItem", Assets.ChargeAttack),
             ("BoostHPItem", Assets.BoostHP), ("LowHpHighDamageItem", Assets.LowHpHighDamage), ("MagnetItem", Assets.Magnet),
             ("ComboItem", Assets.Combo), ("VampirItem", Assets.Vampir), ("BleskItem", Assets.Blesk), ("PowerUpItem", Assets.PowerUp));
@@ -392,6 +392,8 @@ public static class LevelScene
         Util.Add<ItemOnGround>(Pickup("Crystal", 78), ("item", Assets.Item));
         Util.Add<HealPlayerScript>(Pickup("HealPickup", 82), ("healValue", 30f));
 
+        Util.Add<KnockbackToPLayer>(Art(Util.Obj("KnockbackZone", null, 88, 1)), ("distance", 1.5f), ("playerLayer", Mask(PlayerLayer)));
+
         GameObject oneWay = Box("OneWayPlatform", null, 95, 2.75f, 4, 0.5f, Platform);
         Util.Add<PlatformEffector2D>(oneWay);
         // Its box (the platform's size) sits a little lower, so that standing on top does not count as inside.
@@ -418,6 +420,9 @@ public static class LevelScene
         spikes.GetComponent<BoxCollider2D>().isTrigger = true;
         Util.Add<Spike>(spikes, ("damage", 999f));
 
+        GameObject water = Box("Water", null, 148, 0.25f, 2, 0.5f, 0);
+        Util.Add<Spike>(water, ("damage", 999f), ("isWater", true), ("water", Art(Util.Obj("WaterSurface", water.transform, 148, 0.5f))));
+
         GameObject stalactite = Art(Util.Obj("Stalactite", null, 155, 8));
         Util.Add<Rigidbody2D>(stalactite).gravityScale = 0;
         var shape = Util.Add<PolygonCollider2D>(stalactite);
@@ -425,6 +430,8 @@ public static class LevelScene
         shape.isTrigger = true;
         Id(stalactite);
         Util.Add<SpikeUp>(stalactite, ("groundLayer", Mask(Ground)), ("playerLayer", Mask(PlayerLayer)));
+
+        Util.Add<NoHitZone>(Art(Util.Obj("NoHitZone", null, 270, 1)), ("distance", 2f), ("playerGun", player.GetComponentInChildren<GunScript>()));
 
         GameObject omej = Art(Util.Obj("Omej", null, 470, 1.5f));
         Util.Add<PlayableDirector>(omej).duration = 3;

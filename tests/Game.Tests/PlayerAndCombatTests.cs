@@ -38,6 +38,14 @@ public class PlayerAndCombatTests : GameTest
         At(-7.1f, 10);
         Play("wait 25", "release a");
         Assert.InRange(Me.GetComponent<Rigidbody2D>().velocity.y, -4, -1);
+
+        // With One Jump but not Double Jump, Space held while falling glides: less than half the drop.
+        At(-3, 10);
+        Play("wait 30");
+        float drop = 10 - Me.position.y;
+        At(-3, 10);
+        Play("hold space", "wait 30", "release space");
+        Assert.True(10 - Me.position.y < drop / 2);
     }
 
     // A ground jump, then two presses in the air 0.3 s apart: each jump item adds one jump before landing.
@@ -184,6 +192,35 @@ public class PlayerAndCombatTests : GameTest
         Assert.True(Me.position.x > 141);
         Assert.Equal(100, Health);
         Assert.Contains(Numbers(), t => t.text == "Blocked" && t.color == Color.yellow);
+    }
+
+    // The level's knockback zone (x 88), no-hit zone (270, radius 2; leaving it gives damage back) and water (148).
+    // The stand-in plays no sound, so the splash is read from the log.
+    [Fact]
+    public void TheKnockbackZonePushesAwayTheNoHitZoneBlocksTheSwordAndWaterDrownsWithASplash()
+    {
+        NewGame();
+        At(86.6f);
+        Play("wait 30");
+        Assert.True(Me.position.x < 86);
+
+        var slime = Find<HealtController>("Slime");
+        slime.transform.position = new Vector3(271.8f, 0.5f, 0);
+        At(269.5f);
+        Play("wait 5", "mouse 0", "wait 30");
+        Assert.Equal(30, slime.GetCurrentHealt());
+        slime.transform.position = new Vector3(274.8f, 0.5f, 0);
+        At(272.5f);
+        Play("wait 5", "mouse 0", "wait 30");
+        Assert.Equal(15, slime.GetCurrentHealt());
+
+        var (log, stdout) = (new System.IO.StringWriter(), System.Console.Out);
+        System.Console.SetOut(log);
+        At(146);
+        Play("hold d", "wait 30", "release d");
+        System.Console.SetOut(stdout);
+        Assert.True(Find<Transform>("DeathPanel").gameObject.activeSelf);
+        Assert.Contains("Sound played WaterSplash", log.ToString());
     }
 
     // Respawn returns to the checkpoint taken, or leaves the player where he fell when none was, and hangs the stalactite back up.
