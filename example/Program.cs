@@ -135,7 +135,7 @@ public static class Program
         if (Open(MenuController.Instance, "menuParent")) names.Add("pause menu");
         if (TreeManager.Instance && TreeManager.Instance.isOpened) names.Add("skill tree");
         if (Open(DeathScreen.Instance, "parent")) names.Add("death screen");
-        if (Open(Dialog.Instance, "parent")) names.Add("dialog");
+        if (Open(Dialog.Instance, "parent")) names.Add("dialog: " + Host.Get<TextMeshProUGUI>(Dialog.Instance, "textDisplay").text.Replace("\n", " "));
         foreach (var i in UnityEngine.Object.FindObjectsOfType<InventoryScript>()) if (Open(i, "inventoryGM")) names.Add("inventory");
         if (Open(MSGBox.Instance, "parent")) names.Add("message box: " + Host.Get<TextMeshProUGUI>(MSGBox.Instance, "textMain").text.Replace("\n", " "));
         Console.WriteLine("open: " + string.Join(", ", names));

@@ -10,8 +10,8 @@ using Object = UnityEngine.Object;
 public class WorldTests : GameTest
 {
     static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.name == name);
-    static Transform Player => PlayerMovement.Instance.transform;
-    static void At(float x) => Player.position = new Vector3(x, 1, 0);
+    static Transform Hero => PlayerMovement.Instance.transform;
+    static void At(float x) => Hero.position = new Vector3(x, 1, 0);
     static bool Shown(string name) => Find<Transform>(name).gameObject.activeSelf;
     static string Message => Host.Get<TextMeshProUGUI>(MSGBox.Instance, "textMain").text;
 
@@ -35,7 +35,7 @@ public class WorldTests : GameTest
         NewGame();
         var script = Object.FindObjectsOfType<MonoBehaviour>().First(m => m.GetType() == type);
         var enemy = script.GetComponent<HealtController>();
-        var health = Player.GetComponent<HealtController>();
+        var health = Hero.GetComponent<HealtController>();
         At(enemy.transform.position.x - dx);
         Play("wait 60");
         foreach (string e in animationEvents.Split(' ', StringSplitOptions.RemoveEmptyEntries)) Host.Call(script, e);
@@ -54,13 +54,13 @@ public class WorldTests : GameTest
         Assert.True(Shown("ArenaWallLeft") && Shown("ArenaWallRight"));
         Assert.False(DontDestroyThis1.Instance.go);
         Assert.Equal("BackgroundSoundFirstBossFightLife", DontDestroyThis1.Instance.GetComponent<AudioSource>().clip.name);
-        Assert.True(Player.GetComponent<HealtController>().GetCurrentHealt() < 100);
+        Assert.True(Hero.GetComponent<HealtController>().GetCurrentHealt() < 100);
         Slay(knight);
         Assert.False(Shown("ArenaWallLeft") || Shown("ArenaWallRight"));
         Assert.True(DontDestroyThis1.Instance.go);
 
         var boss = Find<MainBossEnemy>("MainBoss");
-        var health = Player.GetComponent<HealtController>();
+        var health = Hero.GetComponent<HealtController>();
         health.AddHeal(100);
         At(385);
         Play("wait 60");
