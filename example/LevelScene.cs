@@ -7,6 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Playables;
+using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using UnityEngine.Video;
 
@@ -14,7 +15,7 @@ public static class LevelScene
 {
     // Ground, Player and Collectable are the layers of Assets' prefabs; SpikeUp puts itself on 17.
     const int Ground = Assets.GroundLayer, PlayerLayer = Assets.PlayerLayer, Collectable = Assets.CollectableLayer,
-        Wall = 9, Enemy = 10, Platform = 11, Pushable = 12;
+        Wall = 9, Enemy = 10, Platform = 11, Pushable = 12, Debris = 13;
 
     static string scene;
     static GameObject player;
@@ -184,6 +185,10 @@ public static class LevelScene
         Util.Add<Slider>(bar);
         Util.Add<HealtBar>(bar, ("barOnColor", Util.Add<Image>(Util.Obj("Fill", bar.transform))), ("barColor", Color.red));
         hpText = Text("HpText", hud);
+        // The level's title fades in on the shared TMP material, then its animation runs.
+        var intro = Text("IntroText", hud, scene);
+        Util.Add<Animator>(intro.gameObject);
+        Util.Add<IntroScript>(intro.gameObject, ("mat", new Material()), ("text", intro), ("start", true));
         Util.Add<SkillPointsScript>(Util.Obj("SkillPoints", hud), ("objs", new List<GameObject>()), ("prefab", skillPointPrefab));
         fairyTexts = new[]
         {
@@ -360,6 +365,11 @@ public static class LevelScene
     {
         Util.Add<GiveNewAbility>(Id(Art(Util.Obj("JumpPickup", null, 3, 1))).gameObject, ("itemAbility", Assets.OneJump));
 
+        // A lamp drawn and lit only while the player is near.
+        GameObject lamp = Art(Util.Obj("Lamp", null, 6, 4));
+        Util.Add<Light2D>(lamp);
+        Util.Add<RenderDistanceScript>(lamp, ("distance", 15f), ("spriteRender", true), ("light2D", true));
+
         GameObject checkpoint = Art(Util.Obj("Checkpoint", null, 10, 1));
         Id(checkpoint);
         Util.Add<Animator>(checkpoint);
@@ -382,6 +392,11 @@ public static class LevelScene
         GameObject npc = Art(Util.Obj("NPC", null, 50, 1));
         Util.Add<NPCController>(npc, ("distaceToTalk", 3f), ("mid", npc.transform),
             ("sentences", new[] { "Vítej, poutníku.", "Za vesnicí číhají nestvůry. Dávej na sebe pozor!" }));
+
+        // A vase that breaks into fragments when its animation (or the inspector) ticks start.
+        GameObject vase = Art(Util.Obj("Vase", null, 58, 0.5f));
+        Util.Add<Explodable>(vase);
+        Util.Add<ExplodeScript>(vase, ("layer", Mask(Debris)), ("sortLayer", "Foreground"), ("order", 5));
 
         GameObject shrine = Art(Util.Obj("Shrine", null, 65, 1));
         Id(shrine);
@@ -430,6 +445,8 @@ public static class LevelScene
         shape.isTrigger = true;
         Id(stalactite);
         Util.Add<SpikeUp>(stalactite, ("groundLayer", Mask(Ground)), ("playerLayer", Mask(PlayerLayer)));
+        // Drops from the cave ceiling beside it; their hits on the ground play the drip sound.
+        Util.Add<TestParticle>(Particles("Drip", null, 160, 9).gameObject);
 
         Util.Add<NoHitZone>(Art(Util.Obj("NoHitZone", null, 270, 1)), ("distance", 2f), ("playerGun", player.GetComponentInChildren<GunScript>()));
 

@@ -3,6 +3,7 @@ using System.Linq;
 using Cinemachine;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Rendering.Universal;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -223,7 +224,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void BackgroundLayersFollowTheCameraByTheirFactorAndBloodOnAHitFades()
+    public void BackgroundLayersFollowTheCameraBloodFadesTheLampLightsNearAndTheVaseExplodes()
     {
         NewGame();
         var cam = Find<Camera>("Main Camera").transform;
@@ -240,6 +241,18 @@ public class WorldTests : GameTest
         Assert.Equal(255, ((Color32)blood.color).a);
         Play("wait 120");
         Assert.Equal(251, ((Color32)blood.color).a);
+
+        var lamp = Find<SpriteRenderer>("Lamp");
+        Assert.False(lamp.enabled || lamp.GetComponent<Light2D>().enabled);
+        At(6);
+        Play("wait 2");
+        Assert.True(lamp.enabled && lamp.GetComponent<Light2D>().enabled);
+        // The vase's animation ticks start.
+        var vase = Find<SpriteRenderer>("Vase");
+        vase.GetComponent<ExplodeScript>().start = true;
+        Play("wait 2");
+        Assert.False(vase.enabled);
+        Assert.Equal(4, Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name.StartsWith("Vase fragment")));
     }
 
     // The inspector ticks `start` and Unity sends OnValidate.
