@@ -56,12 +56,7 @@ public abstract class GameTest : IDisposable
     }
 
     // Adds a component and sets its serialized fields by name, like the scene loader.
-    protected static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
-    {
-        T c = go.AddComponent<T>();
-        foreach (var (f, v) in fields) Host.Set(c, f, v);
-        return c;
-    }
+    protected static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component => Util.Add<T>(go, fields);
 
     // A solid box w x h centred at (x, y).
     protected static GameObject Box(string name, float x, float y, float w, float h, int layer)
