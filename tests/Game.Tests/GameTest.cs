@@ -39,6 +39,10 @@ public abstract class GameTest : IDisposable
     // A new game from the menu, past the jump pickup's message and the village cutscene.
     protected static void NewGame() { StartGame(); Play("click NewGame", "wait 10", "click MsgOk", "wait 240"); }
 
+    // An object of the scene by name (inactive ones too), and the player put at a place.
+    protected static T Find<T>(string name) where T : Component => UnityEngine.Object.FindObjectsOfType<T>(true).First(c => c.name == name);
+    protected static void At(float x, float y = 1) => PlayerMovement.Instance.transform.position = new Vector3(x, y, 0);
+
     protected static void Key(KeyCode key) { Host.SetKey(key, true); Host.Frame(); Host.SetKey(key, false); Host.Frame(); }
     protected static void Click(int button) { Host.SetMouseButton(button, true); Host.Frame(); Host.SetMouseButton(button, false); Host.Frame(); }
 

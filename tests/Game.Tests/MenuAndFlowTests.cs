@@ -12,7 +12,6 @@ public class MenuAndFlowTests : GameTest
     static string Scene => SceneManager.GetActiveScene().name;
     static AudioSource Music => DontDestroyThis.Instance.GetComponent<AudioSource>();
     static GameObject Find(string name) => System.Array.Find(Object.FindObjectsOfType<Transform>(true), t => t.name == name).gameObject;
-    static void MoveTo(float x, float y = 1) => PlayerMovement.Instance.transform.position = new Vector3(x, y, 0);
 
     // The player closes the game and starts it again: a fresh engine over the same save folder.
     static void Restart() { Host.Reset(); StartGame(); }
@@ -73,9 +72,9 @@ public class MenuAndFlowTests : GameTest
     public void ProgressSavedOnQuitIsPutBackByContinue()
     {
         NewGame();
-        MoveTo(10);
+        At(10);
         Play("wait 5");
-        MoveTo(65);
+        At(65);
         Play("wait 5", "key e", "click MsgOk");
         Assert.True(Assets.Dash.unlocked);
         Application.Quit();
@@ -129,13 +128,13 @@ public class MenuAndFlowTests : GameTest
         Play("wait 120");
         Assert.False(SaveManager.Instance.isCutScene);
 
-        MoveTo(490);
+        At(490);
         Play("wait 5", "click MsgOk", "wait 60");
         Assert.Equal("VillageDeath", Scene);
         Assert.Equal(1, Saved().level);
         Assert.Equal("BackgroundSoundDeathVillage", Music.clip.name);
 
-        MoveTo(470);
+        At(470);
         Play("wait 5", "key e", "wait 965");
         Assert.Equal("Forest", Scene);
         Assert.Equal(2, Saved().level);
@@ -147,7 +146,7 @@ public class MenuAndFlowTests : GameTest
     {
         NewGame();
         SaveManager.Instance.Save();
-        MoveTo(140);
+        At(140);
         Play("wait 30", "click End", "wait 60");
         Assert.Equal("Subtitles", Scene);
         Assert.Equal("BackgroundSoundSubtitles", Music.clip.name);
@@ -184,7 +183,7 @@ public class MenuAndFlowTests : GameTest
     public void EscapeOrPPausesOpensSettingsAndMainMenuSaves()
     {
         NewGame();
-        MoveTo(10);
+        At(10);
         Play("wait 5");
         Key(KeyCode.Escape);
         Assert.True(Find("PauseMenu").activeSelf);
@@ -215,14 +214,14 @@ public class MenuAndFlowTests : GameTest
         AudioSource charge = SoundManager.Instance.audioPlay[Sounds.Sound.PlayerChargeAttack];
         Assert.True(charge.isPlaying);
         Assert.Equal(10, charge.maxDistance);
-        MoveTo(5, 3);
+        At(5, 3);
         Play("wait 1");
         Assert.Equal(PlayerMovement.Instance.transform.position, charge.transform.position);
         Play("mouserelease 1", "wait 40");
         Assert.False(SoundManager.Instance.audioPlay.ContainsKey(Sounds.Sound.PlayerChargeAttack));
         Assert.True(charge == null);
 
-        MoveTo(105, 4);
+        At(105, 4);
         Play("wait 30");
         AudioSource rocks = SoundManager.Instance.audioPlay[Sounds.Sound.FallingRocks];
         Assert.Equal(new Vector3(105, 2.75f, 0), rocks.transform.position);
@@ -235,7 +234,7 @@ public class MenuAndFlowTests : GameTest
     public void FightMusicFadesInNearTheKnightAndOutWhenItDies()
     {
         NewGame();
-        MoveTo(300);
+        At(300);
         Play("wait 60");
         AudioSource fight = DontDestroyThis1.Instance.GetComponent<AudioSource>();
         Assert.Equal("BackgroundSoundFirstBossFightLife", fight.clip.name);

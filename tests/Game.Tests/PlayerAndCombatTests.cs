@@ -9,10 +9,8 @@ using Xunit;
 // Jobs 5-9, 18 and 22: movement, melee, the charged shot, health and death, hazards, checkpoints, the lift and pushing.
 public class PlayerAndCombatTests : GameTest
 {
-    static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.name == name);
     static Transform Me => PlayerMovement.Instance.transform;
     static float Health => Me.GetComponent<HealtController>().GetCurrentHealt();
-    static void At(float x, float y = 1) => Me.position = new Vector3(x, y, 0);
     static IEnumerable<TextMeshPro> Numbers() => Object.FindObjectsOfType<DamageIndactor>().Select(d => d.GetComponent<TextMeshPro>());
 
     [Fact]

@@ -10,9 +10,7 @@ using Object = UnityEngine.Object;
 // Issue 6, jobs 10-17, 23, 24: enemies, bosses, XP, skill tree, shrines, inventory, NPCs, fairy, effects, editor helpers.
 public class WorldTests : GameTest
 {
-    static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>(true).First(c => c.name == name);
     static Transform Hero => PlayerMovement.Instance.transform;
-    static void At(float x) => Hero.position = new Vector3(x, 1, 0);
     static bool Shown(string name) => Find<Transform>(name).gameObject.activeSelf;
     static string Message => Host.Get<TextMeshProUGUI>(MSGBox.Instance, "textMain").text;
 
