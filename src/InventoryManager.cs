@@ -22,7 +22,7 @@ public class InventoryManager : MonoBehaviour
     private void Start()
     {
         // Replaces slots already in Items and appends the rest; the catch handles an index past
-        // the list end.
+        // the list end. The loaded items then get their slots.
         for (int i = 0; i < SaveManager.Instance.data.ItemsInInventory.Count; i++)
         {
             try
@@ -34,6 +34,7 @@ public class InventoryManager : MonoBehaviour
                 Items.Add(JsonUtility.FromJson<ItemData>(SaveManager.Instance.data.ItemsInInventory[i]));
             }
         }
+        ListItems();
     }
 
     public void AddItem(Item item)

@@ -83,6 +83,9 @@ public class NPCController : MonoBehaviour
                 }
             }
 
+            // Movement comes back once per conversation: clearing completed lets the branch below
+            // re-arm canTalk once the player is out of range.
+            Dialog.Instance.completed = false;
             player.GetComponent<AbilityController>().CanMove = true;
         }
         else if (Vector2.Distance(mid.position, player.position) > distaceToTalk && !canTalk) canTalk = true;

@@ -275,9 +275,13 @@ public class PlayerAndCombatTests : GameTest
     [Fact]
     public void FRidesTheLiftUpToTheLedgeAndAPushedBlocksPositionIsSaved()
     {
+        // The NPC on the way stops the player until its two sentences are read.
         NewGame();
-        At(114);
-        Play("wait 5", "key f", "hold d", "wait 150", "release d");
+        Play("hold d");
+        for (int i = 0; i < 40 && !Find<Transform>("Next").gameObject.activeSelf; i++) Play("wait 20");
+        Play("click Next", "wait 150", "click Next");
+        for (int i = 0; i < 900 && Me.position.x < 114; i++) Play("wait 1");
+        Play("release d", "key f", "hold d", "wait 150", "release d");
         Assert.Equal(8, Me.position.y, 1);
         Assert.True(Me.position.x > 116);
 

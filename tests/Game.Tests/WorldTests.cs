@@ -172,6 +172,11 @@ public class WorldTests : GameTest
         Assert.Equal("2", Find<TextMeshProUGUI>("ItemAmount").text);
         Play("exit " + slot.name, "click Inventory");
         Assert.False(Shown("InventoryPanel"));
+
+        // Continued, the saved stack has its slot before any new item comes in.
+        Play("key escape", "click MainMenu", "wait 10", "click Continue", "wait 60", "click Inventory");
+        var shown = Assert.Single(InventoryManager.Instance.ItemsUI).GetComponent<ItemSlot>();
+        Assert.Equal(("Krystal", "2"), (Host.Get<TextMeshProUGUI>(shown, "itemName").text, Host.Get<TextMeshProUGUI>(shown, "itemAmount").text));
     }
 
     // The level's NPC talks as it is; made the witch, it plays her cutscene once, whose signal dissolves her.
@@ -200,6 +205,11 @@ public class WorldTests : GameTest
         Play("wait 130");
         Assert.False(SaveManager.Instance.isCutScene);
         Assert.Equal(witch, body == null);
+
+        // Walking out of range and back opens the dialog again.
+        Play("hold a", "wait 30", "release a", "hold d", "wait 25", "release d", "wait 10");
+        Assert.True(Shown("DialogPanel"));
+        Assert.False(Hero.GetComponent<AbilityController>().CanMove);
     }
 
     // Points 22, 25, 37, 40: the fairy flies through the even point, typing the next text, and rests and saves at the odd one.
