@@ -104,7 +104,7 @@ public static class LevelScene
     }
 
     // The level's own prefabs: the charged shot with its lightning parts, the lasers and the boss ground effects.
-    static GameObject chargeBullet, slotPrefab, skillPointPrefab;
+    static GameObject chargeBullet, enemyBullet, slotPrefab, skillPointPrefab;
 
     static void Prefabs()
     {
@@ -120,6 +120,12 @@ public static class LevelScene
         Util.Add<Bullet>(chargeBullet, ("toHit", Mask(Enemy)), ("groundLayer", Mask(Ground, Wall)));
         Util.Add<EletricallyBullet>(chargeBullet, ("enemy", Mask(Enemy)), ("eletricPointPrefab", eletricPoint), ("eletricManagerPrefab", electric),
             ("eletricPoints", new List<EletricalPoint>()), ("eletricManagers", new List<Electric>()), ("timeToDestroy", 3f));
+
+        // The enemies' projectile: it hurts the player and breaks on the ground.
+        enemyBullet = Art(Host.NewPrefab("EnemyBullet"));
+        Util.Add<CircleCollider2D>(enemyBullet).isTrigger = true;
+        Util.Add<Rigidbody2D>(enemyBullet).gravityScale = 0;
+        Util.Add<Bullet>(enemyBullet, ("toHit", Mask(PlayerLayer)), ("groundLayer", Mask(Ground, Wall)));
 
         lasers = Host.NewPrefab("Lasers");
         Util.Add<LasersController>(lasers, ("timeToDestroy", 2f));
@@ -348,7 +354,7 @@ public static class LevelScene
         Util.Add<Camera>(cam);
         Util.Add<PlayableDirector>(cam).duration = 2;
         var parallax = Util.Add<ParallaxCamera>(cam);
-        Util.Add<RipplePostProcessor>(cam, ("RippleMaterial", new Material()));
+        Util.Add<RipplePostProcessor>(cam, ("RippleMaterial", new Material()), ("Friction", 0.05f));
         // Cinemachine moves no camera here, so the camera follows the player's x as the cutscene focus does.
         Util.Add<TargetingGM>(cam, ("target", player.transform));
         Util.Add<CinemachineVirtualCamera>(Util.Obj("CM vcam1")).m_Lens.OrthographicSize = 10;
@@ -516,6 +522,38 @@ public static class LevelScene
         Util.Add<InsectEnemy>(insect, ("playerLayer", Mask(PlayerLayer)), ("groundLayer", Mask(Ground)), ("speed", 2f), ("speedAttack", 2f),
             ("cooldownChargeAttack", 0.5f), ("cooldownAttack", 2f), ("cooldownChangeNextPos", 1f), ("cooldownMove", 1f), ("maxDistance", 4f), ("minDistance", 1f),
             ("hitDistance", 0.8f), ("attackDistance", 6f), ("damage", 10), ("area", area), ("distanceDown", 1f), ("offset", 0.5f), ("Attention", attention));
+
+        // The other kinds: between these a patrol that shoots, one that jumps at the player and a skeleton; a ghost
+        // between the main boss and the final one.
+        GameObject shooter = Foe("ShootingPatrol", 187.5f, 1, 0.8f, 2, 30, false, true, out mid, out attention);
+        Util.Add<EnemyPatrol>(shooter, ("CheckpointsEnemy", new List<Transform> { Util.Obj("ShooterA", null, 186, 1).transform, Util.Obj("ShooterB", null, 189, 1).transform }),
+            ("speed", 2f), ("distanceToWalk", 7f), ("distanceToAttack", 5f), ("cooldownToAttack", 2f), ("cooldownAttention", 1f), ("delayToAttack", 0.4f),
+            ("attackDamage", 10f), ("layerPlayer", Mask(PlayerLayer)), ("mid", mid), ("Attention", attention), ("isMelee", false), ("isShoot", true),
+            ("posToSpawnProjictile", Util.Obj("ProjectileSpawn", shooter.transform, 188.3f, 1)), ("projectilePrefab", enemyBullet), ("speedProjectile", 8f));
+
+        GameObject jumper = Foe("JumpingPatrol", 212.5f, 1, 0.8f, 2, 30, false, true, out mid, out attention);
+        Util.Add<EnemyPatrol>(jumper, ("CheckpointsEnemy", new List<Transform> { Util.Obj("JumperA", null, 211, 1).transform, Util.Obj("JumperB", null, 214, 1).transform }),
+            ("speed", 2f), ("distanceToWalk", 6f), ("distanceToAttack", 4f), ("cooldownToAttack", 2f), ("cooldownAttention", 1f), ("delayToAttack", 0.4f),
+            ("attackDamage", 10f), ("layerPlayer", Mask(PlayerLayer)), ("groundLayer", Mask(Ground)), ("mid", mid), ("Attention", attention), ("isMelee", false),
+            ("isJump", true), ("jumpingPower", 8f), ("speedJump", 10f), ("radius", 1.5f), ("jumpingTime", 0.3f));
+
+        // Its distance attack (the DistanceAttackSkeleton animation event) flies to a point ahead of it.
+        GameObject skeleton = Foe("Skeleton", 237.5f, 1, 0.8f, 2, 30, false, true, out mid, out attention);
+        Util.Add<EnemyPatrol>(skeleton, ("CheckpointsEnemy", new List<Transform> { Util.Obj("SkeletonA", null, 236, 1).transform, Util.Obj("SkeletonB", null, 239, 1).transform }),
+            ("speed", 2f), ("distanceToWalk", 7f), ("distanceToAttack", 1.5f), ("cooldownToAttack", 1.5f), ("cooldownAttention", 1f), ("delayToAttack", 0.4f),
+            ("attackDamage", 10f), ("layerPlayer", Mask(PlayerLayer)), ("mid", mid), ("Attention", attention), ("gun", EnemyGun(skeleton, 238.3f, 1, 1f)),
+            ("isSkeleton", true), ("startDistanceAttack", Util.Obj("DistanceAttackStart", skeleton.transform, 238.3f, 1).transform),
+            ("targetDistanceAttack", Util.Obj("DistanceAttackTarget", skeleton.transform, 241.5f, 1).transform), ("bulletPrefabDistanceAttack", enemyBullet),
+            ("distanceAttackDamage", 10), ("distanceAttackSpeed", 8f), ("targetDistanceAttackCooldown", 3f), ("distanceAttackDistance", 6f));
+
+        GameObject ghost = Foe("Ghost", 415, 2, 0.8f, 0.8f, 20, false, true, out _, out attention);
+        ghost.GetComponent<Rigidbody2D>().gravityScale = 0;
+        area = new List<Transform>();
+        foreach (var (x, y) in new[] { (412f, 1.5f), (418f, 1.5f), (418f, 2.5f), (412f, 2.5f) }) area.Add(Util.Obj("GhostArea" + area.Count, null, x, y).transform);
+        Util.Add<InsectEnemy>(ghost, ("playerLayer", Mask(PlayerLayer)), ("groundLayer", Mask(Ground)), ("speed", 2f), ("cooldownChargeAttack", 0.5f),
+            ("cooldownAttack", 2f), ("cooldownChangeNextPos", 1f), ("cooldownMove", 1f), ("hitDistance", 0.8f), ("attackDistance", 6f), ("damage", 10),
+            ("area", area), ("Attention", attention), ("isGhost", true), ("projectile", enemyBullet.GetComponent<Bullet>()),
+            ("projectileSpawnPos", Util.Obj("ProjectileSpawn", ghost.transform, 415, 2).transform), ("speedProjectile", 8f));
         return patrol;
     }
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using Cinemachine;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -82,6 +83,9 @@ public static class Program
             case "state":
                 State();
                 break;
+            case "show":
+                Show(string.Join(' ', w, 1, w.Length - 1));
+                break;
             default:
                 Console.WriteLine("unknown command: " + w[0]);
                 return;
@@ -112,6 +116,31 @@ public static class Program
     }
 
     static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
+
+    static string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
+
+    // What the screen shows on each active object named `name`: text, image fill, colour, slider, camera size, health.
+    static void Show(string name)
+    {
+        bool found = false;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            if (t.name != name) continue;
+            found = true;
+            var parts = new List<string> { name + " at " + V(t.position) };
+            if (t.TryGetComponent(out Graphic g))
+            {
+                if (g is TMP_Text text) parts.Add("text \"" + text.text.Replace("\n", " ") + "\"");
+                if (g is Image image) parts.Add("fill " + F(image.fillAmount));
+                parts.Add($"colour ({F(g.color.r)}, {F(g.color.g)}, {F(g.color.b)}, {F(g.color.a)})");
+            }
+            if (t.TryGetComponent(out Slider slider)) parts.Add("value " + F(slider.value));
+            if (t.TryGetComponent(out CinemachineVirtualCamera cam)) parts.Add("size " + F(cam.m_Lens.OrthographicSize));
+            if (t.TryGetComponent(out HealtController h)) parts.Add($"health {F(h.GetCurrentHealt(false))}/{F(h.GetMaxHealt())}");
+            Console.WriteLine(string.Join(", ", parts));
+        }
+        if (!found) Console.WriteLine("no active object named " + name);
+    }
 
     static bool Open(object o, string field) => o is UnityEngine.Object u && u && Host.Get<GameObject>(o, field).activeInHierarchy;
 

@@ -21,23 +21,27 @@ public class WorldTests : GameTest
         Assert.True(enemy == null);
     }
 
-    // Animation events (the art is missing) are called as the clips would.
+    // Animation events (the art is missing) are called as the clips would. The shooter's and the ghost's
+    // projectile hurts the player, and the jumper only where it lands.
     [Theory]
-    [InlineData(typeof(EnemyPatrol), 4, "")]
-    [InlineData(typeof(SlimeEnemy), 1, "")]
-    [InlineData(typeof(DashEnemy), 4, "")]
-    [InlineData(typeof(InsectEnemy), 3, "")]
-    [InlineData(typeof(KnightEnemy), 3, "Charge CanTakeDamage")]
-    [InlineData(typeof(FinalEnemy), 6, "")]
-    public void EnemyHurtsTheNearPlayerAndDiesToTheSword(Type type, float dx, string animationEvents)
+    [InlineData(typeof(EnemyPatrol), "EnemyPatrol", 4, "")]
+    [InlineData(typeof(EnemyPatrol), "ShootingPatrol", 5, "")]
+    [InlineData(typeof(EnemyPatrol), "JumpingPatrol", 3.5f, "")]
+    [InlineData(typeof(EnemyPatrol), "Skeleton", 4, "DistanceAttackSkeleton")]
+    [InlineData(typeof(SlimeEnemy), "Slime", 1, "")]
+    [InlineData(typeof(DashEnemy), "DashSpider", 4, "")]
+    [InlineData(typeof(InsectEnemy), "Insect", 3, "")]
+    [InlineData(typeof(InsectEnemy), "Ghost", 4, "")]
+    [InlineData(typeof(KnightEnemy), "KnightEnemy", 3, "Charge CanTakeDamage")]
+    [InlineData(typeof(FinalEnemy), "FinalBoss", 6, "")]
+    public void EnemyHurtsTheNearPlayerAndDiesToTheSword(Type type, string name, float dx, string animationEvents)
     {
         NewGame();
-        var script = Object.FindObjectsOfType<MonoBehaviour>().First(m => m.GetType() == type);
-        var enemy = script.GetComponent<HealtController>();
+        var enemy = Find<HealtController>(name);
         var health = Hero.GetComponent<HealtController>();
         At(enemy.transform.position.x - dx);
         Play("wait 60");
-        foreach (string e in animationEvents.Split(' ', StringSplitOptions.RemoveEmptyEntries)) Host.Call(script, e);
+        foreach (string e in animationEvents.Split(' ', StringSplitOptions.RemoveEmptyEntries)) Host.Call(enemy.GetComponentsInChildren<MonoBehaviour>().First(type.IsInstanceOfType), e);
         for (int i = 0; i < 15 && health.GetCurrentHealt() == 100; i++) Play("wait 20");
         Assert.True(health.GetCurrentHealt() < 100);
         Slay(enemy);
@@ -232,7 +236,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void BackgroundLayersFollowTheCameraBloodFadesTheLampLightsNearAndTheVaseExplodes()
+    public void BackgroundLayersFollowTheCameraBloodFadesADeathRipplesTheLampLightsNearAndTheVaseExplodes()
     {
         NewGame();
         var cam = Find<Camera>("Main Camera").transform;
@@ -249,6 +253,10 @@ public class WorldTests : GameTest
         Assert.Equal(255, ((Color32)blood.color).a);
         Play("wait 120");
         Assert.Equal(251, ((Color32)blood.color).a);
+
+        // The enemy's death ripples: its strength grows over several frames up to the maximum.
+        Slay(Find<HealtController>("EnemyPatrol"));
+        Assert.InRange(Host.Get<Material>(RipplePostProcessor.Instance, "RippleMaterial").GetFloat("_Amount"), 0.3f, 0.35f);
 
         var lamp = Find<SpriteRenderer>("Lamp");
         Assert.False(lamp.enabled || lamp.GetComponent<Light2D>().enabled);
