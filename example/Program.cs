@@ -115,9 +115,9 @@ public static class Program
         return list;
     }
 
-    static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", v.x, v.y);
-
     static string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
+
+    static string V(Vector3 v) => $"({F(v.x)}, {F(v.y)})";
 
     // What the screen shows on each active object named `name`: text, image fill, colour, slider, camera size, health.
     static void Show(string name)

@@ -210,7 +210,7 @@ public class PlayerAndCombatTests : GameTest
         slime.transform.position = new Vector3(274.8f, 0.5f, 0);
         At(272.5f);
         Play("wait 5", "mouse 0", "wait 30");
-        Assert.True(slime.GetCurrentHealt() < 30); // 15, or 25 on a crit
+        Assert.Contains(30 - slime.GetCurrentHealt(), new[] { 15f, 25f }); // a hit, or a crit
 
         var (log, stdout) = (new System.IO.StringWriter(), System.Console.Out);
         System.Console.SetOut(log);
