@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using UnityEngine;
@@ -87,6 +90,7 @@ public class SaveManager : MonoBehaviour
         try
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new SaveBinder();
             FileStream stream = new FileStream(Application.persistentDataPath + "/SaveGame.sav", FileMode.Open);
             try
             {
@@ -331,6 +335,24 @@ public class SaveManager : MonoBehaviour
         if (saveAfterExit)
         {
             SaveGame();
+        }
+    }
+
+    /// <summary>
+    /// Lets the formatter build only the types a save holds, so a replaced save file cannot make it
+    /// create anything else.
+    /// </summary>
+    private class SaveBinder : SerializationBinder
+    {
+        static readonly Type[] saved = { typeof(Data), typeof(List<string>), typeof(Dictionary<string, float>), typeof(Dictionary<string, bool>),
+            typeof(KeyValuePair<string, float>), typeof(KeyValuePair<string, bool>),
+            typeof(EqualityComparer<string>).Assembly.GetType("System.Collections.Generic.GenericEqualityComparer`1").MakeGenericType(typeof(string)) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (!saved.Contains(type)) throw new SerializationException("Unexpected type in the save: " + typeName);
+            return type;
         }
     }
 }
