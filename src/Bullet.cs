@@ -32,6 +32,7 @@ public class Bullet : MonoBehaviour
     float currentAttackCharge;
 
     Vector2 directionOnGround;
+    bool onGround;
     private void Start()
     {
         col = GetComponent<Collider2D>();
@@ -54,13 +55,13 @@ public class Bullet : MonoBehaviour
     {
         if (canDetect)
         {
-            // Counted before the layer check, so contacts with layers 6 and 12 use up bounces
-            // without reflecting or destroying.
-            currentBounces++;
+            // Contacts with layers 6 and 12 are left to the ground check in Update, which counts
+            // their bounce.
             if(collision.gameObject.layer == 12 || collision.gameObject.layer == 6)
             {
                 return;
             }
+            currentBounces++;
             EletricallyBullet et;
             TryGetComponent<EletricallyBullet>(out et);
             if (et != null)
@@ -179,7 +180,8 @@ public class Bullet : MonoBehaviour
             // yields a contact normal for reflection.
             ray = Physics2D.CircleCastAll(transform.position, 0.8f, target - transform.position, 0, groundLayer);
 
-            if (ray.Length != 0)
+            // A bounce is counted once per touch of the ground, not on every frame of it.
+            if (ray.Length != 0 && !onGround)
             {
                 currentBounces++;
                 if (bounces == 0 || currentBounces >= bounces)
@@ -196,6 +198,7 @@ public class Bullet : MonoBehaviour
                     directionOnGround = reflect;
                 }
             }
+            onGround = ray.Length != 0;
 
             if (move)
             {
@@ -209,10 +212,8 @@ public class Bullet : MonoBehaviour
 
                 float angle = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
                 Quaternion q = Quaternion.AngleAxis(angle, Vector3.forward);
-                // Slerp clamps t to 1, and deltaTime * 90 exceeds 1 at normal frame rates, so the
-                // rotation snaps to the aim angle.
-                transform.rotation = Quaternion.Slerp(transform.rotation, q, Time.deltaTime * 90);
-                transform.rotation = Quaternion.Slerp(transform.rotation, q, Time.deltaTime * 90);
+                // The launch happens in this one frame, so the bullet turns to the aim angle at once.
+                transform.rotation = q;
                 // The impulse uses transform.right, so it depends on the rotation set just above.
                 rb.AddForce(transform.right * speed, ForceMode2D.Impulse);
 

@@ -62,7 +62,7 @@ public class DashEnemy : MonoBehaviour
         catch { }
         animator = GetComponent<Animator>();
         rb = GetComponent<Rigidbody2D>();
-        startScale = transform.localScale.x;
+        startScale = Mathf.Abs(transform.localScale.x);
         playerTransform = PlayerMovement.Instance.transform;
         animator.SetBool("IsIdle", true);
         canDash = true;

@@ -18,6 +18,8 @@ public class DetectGoundFinalBossEffect : MonoBehaviour
     public void GetGround()
     {
         bool isGround = false;
+        // With no ground anywhere below, the object stays where it is.
+        if (!Physics2D.Raycast(transform.position, Vector2.down, Mathf.Infinity, grondLayer)) return;
         while(!isGround)
         {
             // Spustíme Raycast dolu

@@ -68,7 +68,8 @@ public class EletricallyBullet : MonoBehaviour
         }
         foreach (EletricalPoint electricalPoint in eletricPoints)
         {
-            Destroy(electricalPoint.gameObject);
+            // A point whose enemy died has already destroyed itself.
+            if (electricalPoint != null) Destroy(electricalPoint.gameObject);
         }
         Destroy(gameObject);
     }

@@ -89,7 +89,7 @@ public class EnemyPatrol : MonoBehaviour
     Vector3 targetJump;//pos need to jumping
     float timer;//timer for rotate on another point
     bool settedTimer;//bool if already setter timer
-    bool canAttacking;
+    bool canAttacking = true;
     bool attacking;
     /// <summary>
     /// Grows by 0.1 per GetGround call until a ray from the player hits ground, then gives the
@@ -490,7 +490,7 @@ public class EnemyPatrol : MonoBehaviour
         if (jumping)//jumping set vec2 target on Y axes
         {
             transform.position = Vector2.MoveTowards(transform.position, targetJump, speedJump * Time.deltaTime);
-            if (Vector2.Distance(mid.position, targetJump) <= .15f && jumping)
+            if (Vector2.Distance(transform.position, targetJump) <= .15f && jumping)
             {
                 Invoke("StopAttack", .4f);
                 jumping = false;

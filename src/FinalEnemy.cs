@@ -115,7 +115,7 @@ public class FinalEnemy : MonoBehaviour
 
             canMove = false;
             animator.SetTrigger("DistanceAttack");
-            animator.SetBool("Walking", false);
+            animator.SetBool("IsWalking", false);
             animator.SetBool("IsIdle", false);
             attacking = true;
             DistanceAttack();

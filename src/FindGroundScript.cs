@@ -16,6 +16,8 @@ public class FindGroundScript : MonoBehaviour
         // The ray below is cast in world space, so this x tilt does not change its direction.
         transform.eulerAngles = new Vector3(90, 0, 0);
         bool isGround = false;
+        // With no ground anywhere below, the object stays where it is.
+        if (!Physics2D.Raycast(transform.position, Vector2.down, Mathf.Infinity, grondLayer)) return;
         while(!isGround)
         {
             // Spustíme Raycast dolu

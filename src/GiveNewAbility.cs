@@ -33,7 +33,7 @@ public class GiveNewAbility : MonoBehaviour
                 // the same way, or completed shrines come back.
                 if(zkusitEND == GetComponent<UniqueID>() + "")
                 {
-                    Destroy(text.gameObject);
+                    if (text != null) Destroy(text.gameObject);
                     if(afterDestroyThis)
                     {
                         Destroy(gameObject);
@@ -80,7 +80,7 @@ public class GiveNewAbility : MonoBehaviour
                     player.gameObject.GetComponent<AbilityController>().UpdateAbilities();
                     SaveManager.Instance.data.SanctuaryCompleted.Add(GetComponent<UniqueID>() + "");
 
-                    Destroy(text.gameObject);
+                    if (text != null) Destroy(text.gameObject);
 
                     if (afterDestroyThis)
                     {

@@ -17,6 +17,6 @@ public class HealPlayerScript : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        player.AddHeal(healValue);
+        if (player != null) player.AddHeal(healValue);
     }
 }

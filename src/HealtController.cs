@@ -470,12 +470,14 @@ public class HealtController : MonoBehaviour
     }
 
     /// <summary>
-    /// The flag is read and reset inside TakeDamage, so the suppression lasts only this one hit.
+    /// The flag is read inside TakeDamage and set back after it, so the suppression lasts only this
+    /// one hit.
     /// </summary>
     public void TakeDamageNoKnockback(float damage, bool isEnemy = false)
     {
         canKnockbackToPlayer = false;
         TakeDamage(damage, isEnemy, transform);
+        canKnockbackToPlayer = true;
     }
 
     private IEnumerator WhiteFlash()

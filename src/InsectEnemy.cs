@@ -147,8 +147,8 @@ public class InsectEnemy : MonoBehaviour
         // missed.
         yield return new WaitForSeconds(cooldownChargeAttack);
 
-        // Move on the attack pos
-        rb.velocity = (startAttackPos - transform.position) * speedAttack;
+        // Move on the attack pos, unless Update already ended the attack during the wind-up
+        if (attacking) rb.velocity = (startAttackPos - transform.position) * speedAttack;
 
         timerHit = Time.time + cooldownAttack;
     }
@@ -242,7 +242,7 @@ public class InsectEnemy : MonoBehaviour
             // far enemies neither move nor attack.
             if (Vector2.Distance((Vector2)PlayerMovement.Instance.transform.position, (Vector2)transform.position) >= 50)
             {
-                animator.enabled = false;
+                if (animator) animator.enabled = false;
                 try
                 {
                     animator.SetBool("IsIdle", true);

@@ -22,7 +22,8 @@ public class InventoryManager : MonoBehaviour
     private void Start()
     {
         // Replaces slots already in Items and appends the rest; the catch handles an index past
-        // the list end. The loaded items then get their slots.
+        // the list end. Each loaded stack finds its item asset by Id, as the saved reference
+        // holds only for the session that saved it. The loaded items then get their slots.
         for (int i = 0; i < SaveManager.Instance.data.ItemsInInventory.Count; i++)
         {
             try
@@ -32,6 +33,10 @@ public class InventoryManager : MonoBehaviour
             catch (System.Exception)
             {
                 Items.Add(JsonUtility.FromJson<ItemData>(SaveManager.Instance.data.ItemsInInventory[i]));
+            }
+            foreach (Item item in Resources.FindObjectsOfTypeAll(typeof(Item)))
+            {
+                if (item.Id == Items[i].id) Items[i].data = item;
             }
         }
         ListItems();

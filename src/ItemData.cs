@@ -6,10 +6,13 @@ public class ItemData
 {
 	public int amount;
 	public Item data;
+	// The asset's Id, by which a saved stack finds its asset again in a later session.
+	public string id;
 
 	public ItemData(int amountOfItem, Item itemD)
 	{
 		amount = amountOfItem;
 		data = itemD;
+		id = itemD.Id;
 	}
 }

@@ -383,8 +383,9 @@ public class KnightController : MonoBehaviour
             
                 canMove = false;
         }
-        else
+        else if (canDeffence)
         {
+            // After a block the knight stands until CanDeffenceTimer.
             canMove = true;
             
         }

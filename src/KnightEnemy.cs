@@ -133,7 +133,7 @@ public class KnightEnemy : MonoBehaviour
         // With isDeath set, a player attacking into a raised guard is knocked back.
         if(isDeath && defending && IsPlayer() && PlayerMovement.Instance.GetComponentInChildren<GunScript>().AttackingGun)
         {
-            PlayerMovement.Instance.DashKnockBackKnight(transform, 0.1f);
+            StartCoroutine(PlayerMovement.Instance.DashKnockBackKnight(transform, 0.1f));
         }
         if (Time.time > timerFlip && !defending)
         {
@@ -207,9 +207,8 @@ public class KnightEnemy : MonoBehaviour
                 else if (Vector2.Distance(transform.position, PlayerMovement.Instance.transform.position) <= distanceToAttack - 1 && !isDeath && !IsPlayer() && FlippedRight())
                 {
                     animator.SetBool("IsWalking", true);
-                    // Because of operator precedence this target is player x +
-                    // scale*distanceToAttack - 1, not a distance of distanceToAttack - 1.
-                    transform.position = (Vector2.MoveTowards(transform.position, new Vector2(PlayerMovement.Instance.transform.position.x + scale * distanceToAttack-1, transform.position.y), speed * Time.deltaTime));
+                    // Backs off to distanceToAttack - 1 from the player on the side it faces from.
+                    transform.position = (Vector2.MoveTowards(transform.position, new Vector2(PlayerMovement.Instance.transform.position.x + scale * (distanceToAttack - 1), transform.position.y), speed * Time.deltaTime));
                 }
                 else
                 {

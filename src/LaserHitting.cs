@@ -14,6 +14,7 @@ public class LaserHitting : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         Debug.Log(collision.gameObject);
+        timer = Time.time + time;
         PlayerMovement.Instance.GetComponent<HealtController>().TakeDamageNoKnockback(damage);
 
     }

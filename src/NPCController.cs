@@ -14,7 +14,7 @@ public class NPCController : MonoBehaviour
     [TextArea(5, 5)]
     [SerializeField] private string[] sentences;
     private bool canTalk;
-    private bool onKey;
+    [SerializeField] private bool onKey;
     [SerializeField] private bool isWitch;
     [SerializeField] private GameObject spikesOnRemove;
     [SerializeField] private Transform mid;

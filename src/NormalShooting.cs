@@ -60,11 +60,11 @@ public class NormalShooting : MonoBehaviour
 
     IEnumerator Shoot()
     {
-        // Unless direction is set, Atan2(0, 0) is 0. The spread is divided by the count, not the
-        // count minus 1. Example: spread 5 and 5 bullets give step 1 and angles 92.5, 91.5, 90.5,
-        // 89.5, 88.5.
+        // Unless direction is set, Atan2(0, 0) is 0. The first and last bullets lie on the edges of
+        // the spread. Example: spread 5 and 5 bullets give step 1.25 and angles 92.5, 91.25, 90,
+        // 88.75, 87.5.
         float aimAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + projectileSpread / 2;
-        float angleStep = projectileSpread / countBullets;
+        float angleStep = projectileSpread / Mathf.Max(countBullets - 1, 1);
 
         for (int i = 0; i < countBullets; i++)
         {
@@ -106,7 +106,7 @@ public class NormalShooting : MonoBehaviour
 
         // Repeats Shoot's angle maths to mark each bullet direction at distance radius.
         float aimAngle2 = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + projectileSpread / 2;
-        float angleStep2 = projectileSpread / countBullets;
+        float angleStep2 = projectileSpread / Mathf.Max(countBullets - 1, 1);
 
         for (int i = 0; i < countBullets; i++)
         {

@@ -9,12 +9,12 @@ using UnityEngine;
 public class OnTriggerPlayerToPlatform : MonoBehaviour
 {
     [SerializeField] private PlatformEffector2D effector2D;
-    private float distanceSide = 0.5f;
+    private float distanceSide = 1.0f;
     [SerializeField] private LayerMask player;
 
     void OnValidate()
     {
-        // In the editor this overrides the 0.5 default, so the edge strips are 1 unit wide.
+        // Keeps the edge strips 1 unit wide in the editor, as in a build.
         distanceSide = 1.0f;
     }
 

@@ -125,8 +125,8 @@ public class PlayerCombat : MonoBehaviour
                     mult = maxScale;
                 }
                 currentBulletCharge.transform.localScale = new Vector2(-mult * PlayerMovement.Instance.scale, mult);
-                // The collider radius is half the scale so it matches the sprite's diameter.
-                currentBulletCharge.GetComponent<CircleCollider2D>().radius = mult / 2;
+                // The radius is half the unscaled sprite; the scale above sizes it with the sprite.
+                currentBulletCharge.GetComponent<CircleCollider2D>().radius = 0.5f;
             }
         }
     }
@@ -210,6 +210,8 @@ public class PlayerCombat : MonoBehaviour
         currentAttackCharge = 0;
         Invoke("ResetAttackCharge", charcheAttackCooldown);
 
+        // The shot gives movement back now; the ResetMove calls queued while fully charged go.
+        CancelInvoke("ResetMove");
         ResetMove();
     }
 

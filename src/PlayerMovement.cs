@@ -355,6 +355,7 @@ public class PlayerMovement : MonoBehaviour
             dustParticle.gameObject.SetActive(false);
             animator.SetBool("IsIdle", true);
             animator.SetBool("IsWalking", false);
+            horizontal = 0;
             if (!knockbacking)
             {
                 rb.velocity = Vector2.zero;
@@ -554,8 +555,8 @@ public class PlayerMovement : MonoBehaviour
 
                 catch
                 {
-                    OnTriggerPlayerToPlatform on = platform.GetComponentInChildren<OnTriggerPlayerToPlatform>();
-                    StartCoroutine(on.RotateOffset());
+                    OnTriggerPlayerToPlatform on = platform ? platform.GetComponentInChildren<OnTriggerPlayerToPlatform>() : null;
+                    if (on) StartCoroutine(on.RotateOffset());
                 }
                 platform = hit;
             }
@@ -974,6 +975,7 @@ public class PlayerMovement : MonoBehaviour
         {
             knockbackScale = 1;
         }
+        rb.AddForce(new Vector2(knockbackScale * knockBackPower, 0), ForceMode2D.Impulse);
 
         yield return new WaitForSeconds(0.2f);
         rb.gravityScale = 1;
@@ -985,12 +987,14 @@ public class PlayerMovement : MonoBehaviour
         yield return new WaitForSeconds(delay);
         abilityController.CanMove = false;
         knockBackPower = 10; 
+        knockbacking = true;
         Debug.Log("knockaback");
         rb.velocity = Vector2.zero;
         Vector2 force = (target - groundCheck.position).normalized;
-        rb.AddForce(-force * knockBackPower, ForceMode2D.Force);
+        rb.AddForce(-force * knockBackPower, ForceMode2D.Impulse);
         yield return new WaitForSeconds(0.2f);
         abilityController.CanMove = true;
+        knockbacking = false;
 
     }
     public IEnumerator KnockbackP(Transform target, float specialKnockPower)

@@ -36,10 +36,11 @@ public class PushableObject : MonoBehaviour
 public class PositionPushableObjects
 {
     public Vector3 positon;
-    public UniqueID uniqueID;
+    // The ID's text, which stays the same across scene loads and restarts.
+    public string uniqueID;
     public PositionPushableObjects(Vector3 pos,UniqueID ID)
     {
         positon = pos;
-        uniqueID = ID;
+        uniqueID = ID.ToString();
     }
 }

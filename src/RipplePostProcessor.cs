@@ -30,7 +30,8 @@ public class RipplePostProcessor : MonoBehaviour
         float halfheight = Screen.height / 2.0f;
         float halfwidth = Screen.width / 2.0f;
         Amount = 0.0f;
-        Vector3 v = new Vector2(halfheight, halfwidth);
+        // The screen's centre in viewport units, used when the player cannot be placed on screen.
+        Vector3 v = new Vector2(halfwidth / Screen.width, halfheight / Screen.height);
         try
         {
              v = Camera.main.ScreenToViewportPoint(Camera.main.WorldToScreenPoint(PlayerMovement.Instance.transform.position));
@@ -61,6 +62,6 @@ public class RipplePostProcessor : MonoBehaviour
 
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
-        Graphics.Blit(source, RippleMaterial);
+        Graphics.Blit(source, destination, RippleMaterial);
     }
 }

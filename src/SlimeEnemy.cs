@@ -70,7 +70,7 @@ public class SlimeEnemy : MonoBehaviour
                 animator.enabled = false;
                 try
                 {
-                    animator.SetBool("IsIdle", true);
+                    animator.SetBool("isIdle", true);
                 }
                 catch { }
                 return;
@@ -154,7 +154,7 @@ public class SlimeEnemy : MonoBehaviour
                 }
                 
 
-                distance -= 0.1f * scale;
+                distance -= 0.1f;
                 found = true;
             }
             else if (found == false)

@@ -45,7 +45,8 @@ public class SoundManager : MonoBehaviour
                 }
                 yield return new WaitForSeconds(0.1f);
             }
-            Instance.audioPlay.Remove(sound);
+            // A newer source of the same sound, played during the fade, keeps its entry.
+            if (Instance.audioPlay.TryGetValue(sound, out AudioSource current) && current == aud) Instance.audioPlay.Remove(sound);
             try
             {
                 Destroy(aud.gameObject);

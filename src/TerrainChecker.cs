@@ -34,8 +34,7 @@ public class TerrainChecker : MonoBehaviour
     }
     public void CheckLayers()
     {
-        // This overload passes the mask as the distance argument, so no layer filter applies.
-        RaycastHit2D hit1 = Physics2D.Raycast(transform.position, Vector2.down, ground);
+        RaycastHit2D hit1 = Physics2D.Raycast(transform.position, Vector2.down, direction, ground);
         if (hit1.collider)
         {
             

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public struct Mathf
     {
-        public const float Deg2Rad = MathF.PI / 180, Rad2Deg = 180 / MathF.PI;
+        public const float Deg2Rad = MathF.PI / 180, Rad2Deg = 180 / MathF.PI, Infinity = float.PositiveInfinity;
 
         public static float Abs(float f) => MathF.Abs(f);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);

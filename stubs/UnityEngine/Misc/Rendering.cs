@@ -49,7 +49,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 
     public class Material : Object
