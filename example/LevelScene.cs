@@ -511,7 +511,9 @@ public static class LevelScene
             ("cooldownMove", 1f), ("maxDistance", 4f), ("minDistance", 1f), ("hitDistance", 1f), ("cooldownHit", 1f), ("cooldownSpawnSlime", 2f),
             ("damage", 10), ("distanceDown", 2f), ("offset", 0.5f), ("Attention", attention));
 
+        // The spider is placed facing left, toward the way the player comes.
         GameObject spider = Foe("DashSpider", 225, 0.5f, 1.2f, 1, 30, false, true, out _, out attention);
+        spider.transform.localScale = new Vector3(-1, 1, 1);
         Util.Add<DashEnemy>(spider, ("dashingTime", 0.3f), ("dashingPower", 15f), ("dashingCooldown", 2f), ("flipCooldown", 0.5f), ("radiusHit", 1f),
             ("cooldownCharging", 0.8f), ("attackDistance", 6f), ("damage", 15), ("playerLayer", Mask(PlayerLayer)), ("Attention", attention));
 

@@ -33,6 +33,9 @@ public abstract class GameTest : IDisposable
     // The start as a player meets it: the example's scenes and assets, the menu loaded.
     protected static void StartGame() { Program.Setup(); Host.LoadSceneNow("menu"); Host.Frame(); }
 
+    // The player closes the game and starts it again: a fresh engine over the same save folder.
+    protected static void Restart() { Host.Reset(); StartGame(); }
+
     // Typed commands of the example (`click NewGame`, `hold d`, `wait 60`, ...), one per line.
     protected static void Play(params string[] lines) { foreach (string l in lines) Program.Run(l.Split(' ')); }
 

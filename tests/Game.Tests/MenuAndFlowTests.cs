@@ -13,9 +13,6 @@ public class MenuAndFlowTests : GameTest
     static AudioSource Music => DontDestroyThis.Instance.GetComponent<AudioSource>();
     static GameObject Find(string name) => System.Array.Find(Object.FindObjectsOfType<Transform>(true), t => t.name == name).gameObject;
 
-    // The player closes the game and starts it again: a fresh engine over the same save folder.
-    static void Restart() { Host.Reset(); StartGame(); }
-
     Data Saved() { using var f = File.OpenRead(SavePath); return (Data)new BinaryFormatter().Deserialize(f); }
     void Write(Data d) { using var f = File.Create(SavePath); new BinaryFormatter().Serialize(f, d); }
 
@@ -121,10 +118,12 @@ public class MenuAndFlowTests : GameTest
     {
         StartGame();
         Assert.Equal("BackgroundSoundMenu", Music.clip.name);
-        Play("click NewGame", "wait 10", "click MsgOk", "wait 110");
+        Play("click NewGame", "wait 10", "hold d", "click MsgOk", "wait 110", "release d");
         Assert.Equal("BackgroundSoundLifeVillage", Music.clip.name);
         Assert.True(Music.isPlaying && Music.loop);
         Assert.True(SaveManager.Instance.isCutScene);
+        // Walking when the cutscene starts, the player stops for it.
+        Assert.InRange(PlayerMovement.Instance.transform.position.x, 0, 5);
         Play("wait 120");
         Assert.False(SaveManager.Instance.isCutScene);
 

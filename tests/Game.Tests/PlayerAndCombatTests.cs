@@ -291,5 +291,11 @@ public class PlayerAndCombatTests : GameTest
         Assert.True(block.position.x > 130);
         var saved = JsonUtility.FromJson<PositionPushableObjects>(SaveManager.Instance.data.pushableObjectsPositions.Single());
         Assert.Equal(block.position, saved.positon);
+
+        // After a restart, Continue puts the block back where it was pushed.
+        Play("key escape", "click MainMenu", "wait 10");
+        Restart();
+        Play("click Continue", "wait 5");
+        Assert.Equal(saved.positon, Find<Transform>("PushBlock").position);
     }
 }

@@ -52,18 +52,26 @@ public class WorldTests : GameTest
     {
         NewGame();
         var knight = Find<HealtController>("Knight");
+        var health = Hero.GetComponent<HealtController>();
+        // A laser beam hurts on entry and again only after its interval.
+        At(297);
+        Play("wait 12");
+        Assert.Equal(90, health.GetCurrentHealt());
+        Play("wait 40");
+        Assert.Equal(80, health.GetCurrentHealt());
         At(303);
         Play("wait 30");
         Assert.True(Shown("ArenaWallLeft") && Shown("ArenaWallRight"));
         Assert.False(DontDestroyThis1.Instance.go);
         Assert.Equal("BackgroundSoundFirstBossFightLife", DontDestroyThis1.Instance.GetComponent<AudioSource>().clip.name);
-        Assert.True(Hero.GetComponent<HealtController>().GetCurrentHealt() < 100);
+        // A swing into the raised shield pushes the player back.
+        Play("mouse 0", "wait 30");
+        Assert.True(Hero.position.x < 301);
         Slay(knight);
         Assert.False(Shown("ArenaWallLeft") || Shown("ArenaWallRight"));
         Assert.True(DontDestroyThis1.Instance.go);
 
         var boss = Find<MainBossEnemy>("MainBoss");
-        var health = Hero.GetComponent<HealtController>();
         health.AddHeal(100);
         At(385);
         Play("wait 60");
@@ -177,8 +185,10 @@ public class WorldTests : GameTest
         Play("exit " + slot.name, "click Inventory");
         Assert.False(Shown("InventoryPanel"));
 
-        // Continued, the saved stack has its slot before any new item comes in.
-        Play("key escape", "click MainMenu", "wait 10", "click Continue", "wait 60", "click Inventory");
+        // Continued after a restart, the saved stack has its slot before any new item comes in.
+        Play("key escape", "click MainMenu", "wait 10");
+        Restart();
+        Play("click Continue", "wait 60", "click Inventory");
         var shown = Assert.Single(InventoryManager.Instance.ItemsUI).GetComponent<ItemSlot>();
         Assert.Equal(("Krystal", "2"), (Host.Get<TextMeshProUGUI>(shown, "itemName").text, Host.Get<TextMeshProUGUI>(shown, "itemAmount").text));
     }
