@@ -533,7 +533,9 @@ public static class LevelScene
             ("attackDamage", 10f), ("layerPlayer", Mask(PlayerLayer)), ("mid", mid), ("Attention", attention), ("isMelee", false), ("isShoot", true),
             ("posToSpawnProjictile", Util.Obj("ProjectileSpawn", shooter.transform, 188.3f, 1)), ("projectilePrefab", enemyBullet), ("speedProjectile", 8f));
 
+        // Its mid point is the upper body, above its pivot.
         GameObject jumper = Foe("JumpingPatrol", 212.5f, 1, 0.8f, 2, 30, false, true, out mid, out attention);
+        mid.position = new Vector3(212.5f, 1.5f, 0);
         Util.Add<EnemyPatrol>(jumper, ("CheckpointsEnemy", new List<Transform> { Util.Obj("JumperA", null, 211, 1).transform, Util.Obj("JumperB", null, 214, 1).transform }),
             ("speed", 2f), ("distanceToWalk", 6f), ("distanceToAttack", 4f), ("cooldownToAttack", 2f), ("cooldownAttention", 1f), ("delayToAttack", 0.4f),
             ("attackDamage", 10f), ("layerPlayer", Mask(PlayerLayer)), ("groundLayer", Mask(Ground)), ("mid", mid), ("Attention", attention), ("isMelee", false),

@@ -89,7 +89,7 @@ public class EnemyPatrol : MonoBehaviour
     Vector3 targetJump;//pos need to jumping
     float timer;//timer for rotate on another point
     bool settedTimer;//bool if already setter timer
-    bool canAttacking = true;
+    bool canAttacking;
     bool attacking;
     /// <summary>
     /// Grows by 0.1 per GetGround call until a ray from the player hits ground, then gives the

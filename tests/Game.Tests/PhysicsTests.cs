@@ -89,7 +89,7 @@ public class PhysicsTests : GameTest
     [Fact]
     public void BulletHittingAWallBouncesUntilItsBounceCountIsUsed()
     {
-        Bullet once = null, thrice = null;
+        Bullet once = null, thrice = null, grazing = null;
         Bullet Shot(float y)
         {
             var go = Obj("Bullet", 0, y);
@@ -104,15 +104,19 @@ public class PhysicsTests : GameTest
             Box("Wall", 10, 6, 1, 14, WallLayer);
             once = Shot(3);
             thrice = Shot(6);
+            grazing = Shot(1.5f);
         });
         // As an insect fires: grow, arm, then launch toward a point beyond the wall.
-        foreach (var (b, bounces) in new[] { (once, 0), (thrice, 3) })
+        foreach (var (b, bounces, target) in new[] { (once, 0, new Vector3(20, 3)), (thrice, 3, new Vector3(20, 6)), (grazing, 3, new Vector3(8, 0)) })
         {
             b.ChangeSize(0.1f, 0.2f);
             b.Detect();
-            b.MoveOnTarget(new Vector3(20, b.transform.position.y), 25, false, bounces);
+            b.MoveOnTarget(target, 25, false, bounces);
         }
-        Host.Seconds(1);
+        // The low one touches the ground for two frames, which is one bounce, so it also comes back off the wall.
+        Host.Seconds(0.45f);
+        Assert.True(grazing != null && grazing.GetComponent<Rigidbody2D>().velocity.x < 0);
+        Host.Seconds(0.55f);
 
         Assert.True(once == null);
         Assert.True(thrice != null);

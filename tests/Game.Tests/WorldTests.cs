@@ -84,6 +84,18 @@ public class WorldTests : GameTest
         Assert.True(Host.Get<GameObject>(DeathScreen.Instance, "parent").activeSelf);
     }
 
+    // A boss's ground effect put over a pit stays where it is instead of searching below for ever.
+    [Fact]
+    public void GroundEffectsWithNoGroundBelowStayWhereTheyArePut()
+    {
+        NewGame();
+        var beam = Add<DetectGoundFinalBossEffect>(Obj("Beam", 10, -50), ("grondLayer", Mask(GroundLayer)));
+        var shadow = Add<FindGroundScript>(Obj("Shadow", 10, -50), ("grondLayer", Mask(GroundLayer)));
+        Assert.True(System.Threading.Tasks.Task.Run(() => Play("wait 1")).Wait(5000));
+        Assert.Equal(-50, beam.transform.position.y);
+        Assert.Equal(-50, shadow.transform.position.y);
+    }
+
     // Job 12: 90 XP before the kill, so the 2-4 orbs of 10 XP it drops make the level.
     [Fact]
     public void DeadEnemyDropsXPOrbsThatFlyToThePlayerAndMakeALevel()
