@@ -86,12 +86,13 @@ public class WorldTests : GameTest
 
     // A boss's ground effect put over a pit stays where it is instead of searching below for ever.
     [Fact]
-    public void GroundEffectsWithNoGroundBelowStayWhereTheyArePut()
+    public async System.Threading.Tasks.Task GroundEffectsWithNoGroundBelowStayWhereTheyArePut()
     {
         NewGame();
         var beam = Add<DetectGoundFinalBossEffect>(Obj("Beam", 10, -50), ("grondLayer", Mask(GroundLayer)));
         var shadow = Add<FindGroundScript>(Obj("Shadow", 10, -50), ("grondLayer", Mask(GroundLayer)));
-        Assert.True(System.Threading.Tasks.Task.Run(() => Play("wait 1")).Wait(5000));
+        var frame = System.Threading.Tasks.Task.Run(() => Play("wait 1"));
+        Assert.Same(frame, await System.Threading.Tasks.Task.WhenAny(frame, System.Threading.Tasks.Task.Delay(5000)));
         Assert.Equal(-50, beam.transform.position.y);
         Assert.Equal(-50, shadow.transform.position.y);
     }
