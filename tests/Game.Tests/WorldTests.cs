@@ -64,6 +64,7 @@ public class WorldTests : GameTest
         Assert.True(Shown("ArenaWallLeft") && Shown("ArenaWallRight"));
         Assert.False(DontDestroyThis1.Instance.go);
         Assert.Equal("BackgroundSoundFirstBossFightLife", DontDestroyThis1.Instance.GetComponent<AudioSource>().clip.name);
+        Assert.True(health.GetCurrentHealt() < 100);
         // A swing into the raised shield pushes the player back.
         Play("mouse 0", "wait 30");
         Assert.True(Hero.position.x < 301);
