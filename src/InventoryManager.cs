@@ -24,6 +24,7 @@ public class InventoryManager : MonoBehaviour
         // Replaces slots already in Items and appends the rest; the catch handles an index past
         // the list end. Each loaded stack finds its item asset by Id, as the saved reference
         // holds only for the session that saved it. The loaded items then get their slots.
+        Object[] assets = Resources.FindObjectsOfTypeAll(typeof(Item));
         for (int i = 0; i < SaveManager.Instance.data.ItemsInInventory.Count; i++)
         {
             try
@@ -34,7 +35,7 @@ public class InventoryManager : MonoBehaviour
             {
                 Items.Add(JsonUtility.FromJson<ItemData>(SaveManager.Instance.data.ItemsInInventory[i]));
             }
-            foreach (Item item in Resources.FindObjectsOfTypeAll(typeof(Item)))
+            foreach (Item item in assets)
             {
                 if (item.Id == Items[i].id) Items[i].data = item;
             }
