@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 2 (combo): the melee state machine driven by left clicks.
+// The melee state machine driven by left clicks.
 public class CombatStateTests : GameTest
 {
     StateMachine Scene(bool comboUnlocked)

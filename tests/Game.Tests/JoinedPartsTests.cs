@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 4 ("joined parts"): pushing a block, the XP magnet, and the HUD's skill point icons.
+// Pushing a block, the XP magnet, and the HUD's skill point icons.
 public class JoinedPartsTests : GameTest
 {
     [Fact]

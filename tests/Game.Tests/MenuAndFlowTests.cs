@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 1-4, 19-21: the main menu and its settings, the save file, the scene flow, the pause menu, sound and the HUD counters.
+// The main menu and its settings, the save file, the scene flow, the pause menu, sound and the HUD counters.
 public class MenuAndFlowTests : GameTest
 {
     string SavePath => Path.Combine(dataDir, "SaveGame.sav");

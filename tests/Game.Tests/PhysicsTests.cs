@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 3: the player's ground check and jump, spikes, bouncing bullets and the sword's hit circle.
+// The player's ground check and jump, spikes, bouncing bullets and the sword's hit circle.
 public class PhysicsTests : GameTest
 {
     // The Resources prefabs a hit spawns (blood, wall stain, damage number).

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 5-9, 18 and 22: movement, melee, the charged shot, health and death, hazards, checkpoints, the lift and pushing.
+// Movement, melee, the charged shot, health and death, hazards, checkpoints, the lift and pushing.
 public class PlayerAndCombatTests : GameTest
 {
     static Transform Me => PlayerMovement.Instance.transform;

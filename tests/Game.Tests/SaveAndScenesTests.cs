@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 2 ("build"): the save file, scene loads and the XP levels.
+// The save file, scene loads and the XP levels.
 public class SaveAndScenesTests : GameTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine.Rendering.Universal;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Issue 6, jobs 10-17, 23, 24: enemies, bosses, XP, skill tree, shrines, inventory, NPCs, fairy, effects, editor helpers.
+// Enemies, bosses, XP, skill tree, shrines, inventory, NPCs, fairy, effects, editor helpers.
 public class WorldTests : GameTest
 {
     static Transform Hero => PlayerMovement.Instance.transform;
@@ -98,7 +98,7 @@ public class WorldTests : GameTest
         Assert.Equal(-50, shadow.transform.position.y);
     }
 
-    // Job 12: 90 XP before the kill, so the 2-4 orbs of 10 XP it drops make the level.
+    // 90 XP before the kill, so the 2-4 orbs of 10 XP it drops make the level.
     [Fact]
     public void DeadEnemyDropsXPOrbsThatFlyToThePlayerAndMakeALevel()
     {
