@@ -122,8 +122,7 @@ public class DashEnemy : MonoBehaviour
         }
         catch { }
         // The sign is found by text, so a scale of -0 would count as -1.
-        string value = transform.localScale.x.ToString();
-        if (value.Contains("-"))
+        if (transform.localScale.x.ToString().Contains("-"))
         {
             scale = -1;
         }

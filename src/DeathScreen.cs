@@ -38,11 +38,11 @@ public class DeathScreen : MonoBehaviour
         PlayerMovement.Instance.GetComponent<AbilityController>().CanChargeAtack = true;
         PlayerMovement.Instance.GetComponent<AbilityController>().IsDead = false;
         PlayerMovement.Instance.GetComponent<HealtController>().ResetHealt();
-        foreach (HealtController t in FindObjectsOfType<HealtController>())
+        foreach (HealtController healthController in FindObjectsOfType<HealtController>())
         {
-            if (t != PlayerMovement.Instance.GetComponent<HealtController>())
+            if (healthController != PlayerMovement.Instance.GetComponent<HealtController>())
             {
-                t.ResetHealt(true);
+                healthController.ResetHealt(true);
             }
         }
     }

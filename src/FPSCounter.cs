@@ -71,7 +71,7 @@ public class FPSCounter : MonoBehaviour
         if(opened)
         {
             fpsCounterText.gameObject.SetActive(true);
-            FPSConter();
+            CountFps();
         }
         else
         {
@@ -83,7 +83,7 @@ public class FPSCounter : MonoBehaviour
     /// Averages over at least pollingTime seconds. Subtracting instead of zeroing carries the
     /// overshoot into the next window: 61 frames in 1.02 s shows 60 FPS.
     /// </summary>
-    void FPSConter()
+    void CountFps()
     {
         time += Time.deltaTime;
 

@@ -7,19 +7,19 @@ using UnityEngine;
 public class FollowBehaviour : StateMachineBehaviour
 {
 
-    Transform playerPos;
+    Transform playerTransform;
     [SerializeField] float speed;
 
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         // Player taken on entering the state, so PlayerMovement.Instance must exist by then.
-        playerPos = PlayerMovement.Instance.transform;    
+        playerTransform = PlayerMovement.Instance.transform;    
     }
 
     // Update is called once per frame
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        animator.transform.position = Vector2.MoveTowards(animator.transform.position, playerPos.position, speed * Time.deltaTime);
+        animator.transform.position = Vector2.MoveTowards(animator.transform.position, playerTransform.position, speed * Time.deltaTime);
     }
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {

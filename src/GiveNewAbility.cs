@@ -27,11 +27,11 @@ public class GiveNewAbility : MonoBehaviour
         {
             // A shrine found in SanctuaryCompleted was used in an earlier session. Its label goes,
             // and either the whole object or only this component, depending on afterDestroyThis.
-            foreach (var zkusitEND in SaveManager.Instance.data.SanctuaryCompleted)
+            foreach (var completedId in SaveManager.Instance.data.SanctuaryCompleted)
             {
                 // The key is the UniqueID component's string form. The save below must build it
                 // the same way, or completed shrines come back.
-                if(zkusitEND == GetComponent<UniqueID>() + "")
+                if(completedId == GetComponent<UniqueID>() + "")
                 {
                     if (text != null) Destroy(text.gameObject);
                     if(afterDestroyThis)

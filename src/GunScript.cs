@@ -16,7 +16,7 @@ public class GunScript : MonoBehaviour
     List<Collider2D> hits;
 
     AbilityController abilityController;
-    HealtController playerHealt;
+    HealtController playerHealth;
 
     private bool reset;
 
@@ -25,7 +25,7 @@ public class GunScript : MonoBehaviour
     private void Start()
     {
         abilityController = PlayerMovement.Instance.GetComponent<AbilityController>();
-        playerHealt = PlayerMovement.Instance.GetComponent<HealtController>();
+        playerHealth = PlayerMovement.Instance.GetComponent<HealtController>();
     }
 
     public bool AttackingGun
@@ -82,7 +82,7 @@ public class GunScript : MonoBehaviour
                                 {
                                     // Vampire heal is a fifth of the hit's damage, rounded: a 30
                                     // damage hit heals 6.
-                                    playerHealt.AddHeal(Mathf.Round(damage / 5));
+                                    playerHealth.AddHeal(Mathf.Round(damage / 5));
                                 }
                             }
                         }
@@ -110,15 +110,15 @@ public class GunScript : MonoBehaviour
             {
                 // OverlapCircle returns a single collider, so an enemy swing damages at most one
                 // target.
-                var enemies = Physics2D.OverlapCircle(transform.position, radius, toHit);
+                var enemy = Physics2D.OverlapCircle(transform.position, radius, toHit);
 
                 canAttacking = false;
-                if (enemies)
+                if (enemy)
                 {
-                    enemies.TryGetComponent<HealtController>(out var component);
+                    enemy.TryGetComponent<HealtController>(out var component);
                     if (component != null)
                     {
-                        if (enemies.GetComponent<PlayerMovement>())
+                        if (enemy.GetComponent<PlayerMovement>())
                         {
                             component.TakeDamage(damage, false, transform);
                         }

@@ -151,7 +151,7 @@ public class PlayerMovement : MonoBehaviour
             else dustParticleJump = particle;
         } 
 
-        platforms1 = new List<Collider2D>();
+        platforms = new List<Collider2D>();
 
         // The starting x scale is the facing reference; scale is -1 only when localScale.x equals
         // exactly -toFlip.
@@ -177,7 +177,7 @@ public class PlayerMovement : MonoBehaviour
         cl = GetComponent<CapsuleCollider2D>();
     }
 
-    private List<Collider2D> platforms1;
+    private List<Collider2D> platforms;
     /// <summary>
     /// Starts the ending timeline on the first camera found, freezes input and motion, and
     /// schedules the death screen four seconds later through timerEnd in Update.
@@ -214,10 +214,10 @@ public class PlayerMovement : MonoBehaviour
         {
             // RemoveAt inside a forward loop shifts the next item into slot i, which the loop then
             // skips, so only every other platform is reset per call.
-            for (int i = 0; i < platforms1.Count; i++)
+            for (int i = 0; i < platforms.Count; i++)
             {
-                platforms1[i].GetComponent<PlatformEffector2D>().rotationalOffset = 0;
-                platforms1.RemoveAt(i);
+                platforms[i].GetComponent<PlatformEffector2D>().rotationalOffset = 0;
+                platforms.RemoveAt(i);
 
             }
         }
@@ -232,7 +232,7 @@ public class PlayerMovement : MonoBehaviour
     [SerializeField] private bool grounded;
     [SerializeField] private bool landing;
     private Animator animator;
-    private float d;
+    private float flippedScaleX;
     public float scale;
     Vector3 shadowScale;
     Vector3 knockbackTarget;
@@ -549,14 +549,14 @@ public class PlayerMovement : MonoBehaviour
             {
                 try
                 {
-                    OnTriggerPlayerToPlatform on = hit.GetComponentInChildren<OnTriggerPlayerToPlatform>();
-                    StartCoroutine(on.RotateOffset());
+                    OnTriggerPlayerToPlatform platformTrigger = hit.GetComponentInChildren<OnTriggerPlayerToPlatform>();
+                    StartCoroutine(platformTrigger.RotateOffset());
                 }
 
                 catch
                 {
-                    OnTriggerPlayerToPlatform on = platform ? platform.GetComponentInChildren<OnTriggerPlayerToPlatform>() : null;
-                    if (on) StartCoroutine(on.RotateOffset());
+                    OnTriggerPlayerToPlatform platformTrigger = platform ? platform.GetComponentInChildren<OnTriggerPlayerToPlatform>() : null;
+                    if (platformTrigger) StartCoroutine(platformTrigger.RotateOffset());
                 }
                 platform = hit;
             }
@@ -847,11 +847,11 @@ public class PlayerMovement : MonoBehaviour
             canWallJump = false;
             isFacingRight = !isFacingRight;
 
-            d = transform.localScale.x * -1;
+            flippedScaleX = transform.localScale.x * -1;
             transform.localScale = new Vector2(transform.localScale.x * -1, transform.localScale.y);
 
 
-            if (d.ToString().Contains("-"))
+            if (flippedScaleX.ToString().Contains("-"))
             {
                 nextGM.transform.localScale = new Vector3(-shadowScale.x, shadowScale.y, shadowScale.z);
             }
@@ -871,7 +871,7 @@ public class PlayerMovement : MonoBehaviour
 
         // Grows the scale by 0.1 per call toward -toFlip or toFlip, calling itself every 0.001 s
         // until it gets there.
-        if (d < 0)
+        if (flippedScaleX < 0)
         {
             transform.localScale = new Vector2(transform.localScale.x - 0.1f, transform.localScale.y);
             if (transform.localScale.x <= -toFlip) return;
@@ -884,7 +884,7 @@ public class PlayerMovement : MonoBehaviour
             Invoke("RotatePlayer", 0.001f);
         }
 
-        transform.localScale = new Vector2(d, transform.localScale.y);
+        transform.localScale = new Vector2(flippedScaleX, transform.localScale.y);
 
     }
 
@@ -964,10 +964,9 @@ public class PlayerMovement : MonoBehaviour
         rb.gravityScale = 0;
         knockBackPower = 20;
         knockbacking = true;
-        Vector3 localScale = target.localScale;
         // The knockback side comes from the sign of the target's x scale, read through its text
         // form.
-        if (localScale.x.ToString().Contains("-"))
+        if (target.localScale.x.ToString().Contains("-"))
         {
             knockbackScale = -1;
         }
@@ -1096,8 +1095,7 @@ public class PlayerMovement : MonoBehaviour
         rb.gravityScale = 0;
         // The teleport goes to curBlinkingPower ahead minus half a unit, as the preview showed, so
         // the player stops short of the wall found by BlinkShow.
-        Vector2 dest = new Vector2(transform.position.x + (scale * curBlinkingPower - (scale * 0.5f)), transform.position.y);
-        transform.position = dest;
+        transform.position = new Vector2(transform.position.x + (scale * curBlinkingPower - (scale * 0.5f)), transform.position.y);
         tr.emitting = true;
         yield return new WaitForSeconds(blinkingTime);
         tr.emitting = false;

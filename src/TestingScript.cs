@@ -27,9 +27,9 @@ public class TestingScript : MonoBehaviour
                 {
                     g.RegenerateGUID();
                     next = false;
-                    foreach (string idk in ids)
+                    foreach (string id in ids)
                     {
-                        if (idk == g.ID.ToString())
+                        if (id == g.ID.ToString())
                         {
                             next = true;
                             break;
@@ -38,8 +38,7 @@ public class TestingScript : MonoBehaviour
                 }
                 ids.Add(g.ID);
             }
-            int length = gms.Length;
-            Debug.Log(length.ToString() + " lenght");
+            Debug.Log(gms.Length.ToString() + " lenght");
         }
     }
 }
