@@ -76,7 +76,7 @@ public class EnemyPatrol : MonoBehaviour
     [SerializeField] GameObject projectilePrefab;
     [SerializeField] float speedProjectile;//Projectile speed
     bool settingPos;
-    GameObject obj;
+    GameObject projectile;
 
 
     [Header("Jump")]
@@ -180,11 +180,11 @@ public class EnemyPatrol : MonoBehaviour
     {
         Sounds.PlaySound(Sounds.Sound.SkeletonBlato);
         settingPos = true;
-        obj = Instantiate(bulletPrefabDistanceAttack, startDistanceAttack.transform.position, Quaternion.identity);
-        obj.GetComponent<Bullet>().SetDamage(distanceAttackDamage);
-        obj.GetComponent<Bullet>().ChangeSize(0.1f, 0.1f);
-        obj.GetComponent<Bullet>().Detect();
-        obj.GetComponent<Bullet>().MoveOnTarget(targetDistanceAttack.position, distanceAttackSpeed, false, 0);
+        projectile = Instantiate(bulletPrefabDistanceAttack, startDistanceAttack.transform.position, Quaternion.identity);
+        projectile.GetComponent<Bullet>().SetDamage(distanceAttackDamage);
+        projectile.GetComponent<Bullet>().ChangeSize(0.1f, 0.1f);
+        projectile.GetComponent<Bullet>().Detect();
+        projectile.GetComponent<Bullet>().MoveOnTarget(targetDistanceAttack.position, distanceAttackSpeed, false, 0);
         timerDistanceTargetAttack = Time.time + targetDistanceAttackCooldown;
         distaceAttacking = false;
     }
@@ -476,9 +476,9 @@ public class EnemyPatrol : MonoBehaviour
             // 0.5 seconds.
             if (settingPos)
             {
-                if (obj != null && !isSkeleton)
+                if (projectile != null && !isSkeleton)
                 {
-                    obj.transform.position = posToSpawnProjictile.transform.position;
+                    projectile.transform.position = posToSpawnProjictile.transform.position;
                 }
             }
         }
@@ -515,7 +515,7 @@ public class EnemyPatrol : MonoBehaviour
     /// </summary>
     void Attack()//Attackin player
     {
-        obj = null;
+        projectile = null;
         canFlip = false;
         timerFlip = Time.time + 2f;
         if (isMelee)
@@ -540,11 +540,11 @@ public class EnemyPatrol : MonoBehaviour
         {
             Sounds.PlaySound(Sounds.Sound.ShootHit);
             settingPos = true;
-            obj = Instantiate(projectilePrefab, posToSpawnProjictile.transform.position, Quaternion.identity);
-            obj.GetComponent<Bullet>().SetDamage(attackDamage);
-            obj.GetComponent<Bullet>().ChangeSize(.2f, 1f);
-            obj.GetComponent<Bullet>().Detect();
-            obj.GetComponent<Bullet>().MoveOnTarget(playerTransform.position, speedProjectile, false, 0);
+            projectile = Instantiate(projectilePrefab, posToSpawnProjictile.transform.position, Quaternion.identity);
+            projectile.GetComponent<Bullet>().SetDamage(attackDamage);
+            projectile.GetComponent<Bullet>().ChangeSize(.2f, 1f);
+            projectile.GetComponent<Bullet>().Detect();
+            projectile.GetComponent<Bullet>().MoveOnTarget(playerTransform.position, speedProjectile, false, 0);
 
 
             Invoke("DonTSetting", .5f);
@@ -638,8 +638,7 @@ public class EnemyPatrol : MonoBehaviour
     {
         if (Vector2.Distance(mid.position, playerTransform.position) >= distanceToWalk)
         {
-            float dist = Vector2.Distance(transform.position, playerTransform.position);
-            distanceToWalk = dist + 5f;
+            distanceToWalk = Vector2.Distance(transform.position, playerTransform.position) + 5f;
         }
     }
 

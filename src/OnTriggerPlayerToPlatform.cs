@@ -37,18 +37,18 @@ public class OnTriggerPlayerToPlatform : MonoBehaviour
 
         // Left and right boxes are each distanceSide wide and sit flush with the platform ends;
         // both call DashUp(true), unlike DashUp(false) for the middle.
-        Collider2D col1 = Physics2D.OverlapBox(new Vector3(transform.position.x - effector2D.transform.lossyScale.x / 2 + distanceSide / 2, transform.position.y), 
+        Collider2D playerOnLeftEdge = Physics2D.OverlapBox(new Vector3(transform.position.x - effector2D.transform.lossyScale.x / 2 + distanceSide / 2, transform.position.y), 
             new Vector2(distanceSide, effector2D.transform.lossyScale.y), 0, player);
-        Collider2D col2 = Physics2D.OverlapBox(new Vector3(transform.position.x + effector2D.transform.lossyScale.x / 2 - distanceSide / 2, transform.position.y), new Vector2(distanceSide,
+        Collider2D playerOnRightEdge = Physics2D.OverlapBox(new Vector3(transform.position.x + effector2D.transform.lossyScale.x / 2 - distanceSide / 2, transform.position.y), new Vector2(distanceSide,
             effector2D.transform.lossyScale.y), 0, player);
         // A rotational offset of 180 means a drop-through is in progress, so no push up happens
         // then.
-        if (col1 && 
+        if (playerOnLeftEdge && 
             effector2D.rotationalOffset != 180 && effector2D.GetComponent< Collider2D>().enabled)
         {
             StartCoroutine(PlayerMovement.Instance.DashUp(true));
         }
-        if (col2 &&
+        if (playerOnRightEdge &&
             effector2D.rotationalOffset != 180 && effector2D.GetComponent<Collider2D>().enabled)
         {
             StartCoroutine(PlayerMovement.Instance.DashUp(true));

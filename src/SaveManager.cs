@@ -65,7 +65,7 @@ public class SaveManager : MonoBehaviour
 
     public void ResetSpikes()
     {
-        List<string> lst = new List<string>();
+        List<string> resetIds = new List<string>();
         foreach (var item in spikesAll)
         {
             foreach (string id in data.spikesDestroyed)
@@ -73,11 +73,11 @@ public class SaveManager : MonoBehaviour
                 if(item.GetComponent<UniqueID>().ToString() == id)
                 {
                     item.ResetPos();
-                    lst.Add(id);
+                    resetIds.Add(id);
                 }
             }
         }
-        foreach (string id in lst)
+        foreach (string id in resetIds)
         {
             data.spikesDestroyed.Remove(id);
         }
@@ -254,22 +254,22 @@ public class SaveManager : MonoBehaviour
     public void BackToCheckpoint()
     {
         Debug.Log("teleport");
-        Vector3 vector = Vector3.zero;
+        Vector3 checkpointPosition = Vector3.zero;
         foreach (UniqueID id in FindObjectsOfType<UniqueID>())
         {
             if (id.GetComponent<Checkpoint>())
             {
                 if (id.ToString() == data.checkPoint)
                 {
-                    vector = id.transform.position;
+                    checkpointPosition = id.transform.position;
                 }
             }
         }
-        if (vector == Vector3.zero)
+        if (checkpointPosition == Vector3.zero)
         {
             return;
         }
-        FindObjectOfType<PlayerMovement>().transform.position = vector;
+        FindObjectOfType<PlayerMovement>().transform.position = checkpointPosition;
     }
     private void Update()
     {

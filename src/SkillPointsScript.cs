@@ -15,10 +15,10 @@ public class SkillPointsScript : MonoBehaviour
     {
         if (objs.Count != currentSkillPoints)
         {
-            int n = objs.Count - currentSkillPoints;
-            if (!n.ToString().Contains("-"))
+            int surplus = objs.Count - currentSkillPoints;
+            if (!surplus.ToString().Contains("-"))
             {
-                for (int i = 0; i < n; i++)
+                for (int i = 0; i < surplus; i++)
                 {
                     Destroy(objs[objs.Count - 1].gameObject);
                     objs.RemoveAt(objs.Count - 1);
@@ -26,10 +26,9 @@ public class SkillPointsScript : MonoBehaviour
             }
             else
             {
-                for (int i = n; i < 0; i++)
+                for (int i = surplus; i < 0; i++)
                 {
-                    var obj = Instantiate(prefab, transform);
-                    objs.Add(obj);
+                    objs.Add(Instantiate(prefab, transform));
                 }
             }
         }
