@@ -23,8 +23,8 @@ public class Blood : MonoBehaviour
         rend = GetComponent<SpriteRenderer>();
         // The int overload excludes the upper bound, so the index stays inside blood; blood must
         // hold at least one sprite.
-        int a = UnityEngine.Random.Range(0, blood.Length);
-        rend.sprite = blood[a];
+        int index = UnityEngine.Random.Range(0, blood.Length);
+        rend.sprite = blood[index];
         transform.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 360));
         transform.localScale = new Vector2(UnityEngine.Random.Range(minX, maxX), UnityEngine.Random.Range(minY, maxY));
         StartCoroutine(Dissolve());
@@ -41,8 +41,7 @@ public class Blood : MonoBehaviour
             {
                 Destroy(gameObject);
             }
-            Color32 c = new Color32(toColor.r, toColor.g, toColor.b, Convert.ToByte(alphaInt));
-            rend.color = c;
+            rend.color = new Color32(toColor.r, toColor.g, toColor.b, Convert.ToByte(alphaInt));
             yield return new WaitForSeconds(speed);
         }
         Destroy(gameObject);

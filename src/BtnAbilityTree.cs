@@ -18,7 +18,7 @@ public class BtnAbilityTree : MonoBehaviour, IPointerClickHandler, IPointerEnter
     [SerializeField] bool isBoostHP;
     Slider slider;
     [SerializeField] GameObject particle;
-    bool move;
+    bool charging;
     float t;
     bool playing;
     float valueCurrent;
@@ -44,7 +44,7 @@ public class BtnAbilityTree : MonoBehaviour, IPointerClickHandler, IPointerEnter
                 have.color = new Color32(0, 0, 0, 150);
             }
         }
-        if (move)
+        if (charging)
         {
             if (valueCurrent < 1)
             {
@@ -69,13 +69,13 @@ public class BtnAbilityTree : MonoBehaviour, IPointerClickHandler, IPointerEnter
                 Debug.Log("Add ability");
                 valueCurrent = 0;
                 slider.value = valueCurrent;
-                // Clearing move means one press gives one attempt; a held pointer does not charge
+                // Clearing charging means one press gives one attempt; a held pointer does not charge
                 // again until it is pressed anew.
-                move = false;
+                charging = false;
                 StartCoroutine(Show());
             }
         }
-        else if (!move)
+        else if (!charging)
         {
             if (valueCurrent > 0)
             {
@@ -218,7 +218,7 @@ public class BtnAbilityTree : MonoBehaviour, IPointerClickHandler, IPointerEnter
     {
         // Releasing stops the charging sound and lets the slider drain.
         Sounds.StopSound(Sounds.Sound.AddAbilityCharging);
-        move = false;
+        charging = false;
     }
-    public void OnPointerDown(PointerEventData eventData) => move = true;
+    public void OnPointerDown(PointerEventData eventData) => charging = true;
 }

@@ -13,7 +13,7 @@ public class Collector : MonoBehaviour
     [SerializeField] LayerMask collectableLayer;
     [SerializeField] InventoryManager invManager;
     [SerializeField] AbilityController abilityController;
-    float defaltRadius;
+    float defaultRadius;
     private void Awake()
     {
         Instance = this;
@@ -24,7 +24,7 @@ public class Collector : MonoBehaviour
         // when Magnet is locked.
         radiusCollect = 2;
         radiusDestroy = 1.7f;
-        defaltRadius = radiusCollect;
+        defaultRadius = radiusCollect;
         abilityController = PlayerMovement.Instance.GetComponent<AbilityController>();
     }
 
@@ -37,7 +37,7 @@ public class Collector : MonoBehaviour
         }
         else
         {
-            radiusCollect = defaltRadius;
+            radiusCollect = defaultRadius;
         }
         MoveToPlayer();
         DestroyToPlayer();
@@ -48,11 +48,11 @@ public class Collector : MonoBehaviour
         Collider2D col = Physics2D.OverlapCircle(transform.position, radiusCollect, collectableLayer);
         if (col != null)
         {
-            MagneticObjectOnGround m = null;
-            col.TryGetComponent<MagneticObjectOnGround>(out m);
-            if (m != null)
+            MagneticObjectOnGround magnetic = null;
+            col.TryGetComponent<MagneticObjectOnGround>(out magnetic);
+            if (magnetic != null)
             {
-                m.MoveToTarget(transform);
+                magnetic.MoveToTarget(transform);
             }
         }
     }
@@ -70,11 +70,11 @@ public class Collector : MonoBehaviour
                 // objects flagged moving are collected.
                 if (col.GetComponent<AddXPPoints>().moving)
                 {
-                    ItemOnGround i = null;
-                    col.TryGetComponent<ItemOnGround>(out i);
-                    if (i != null)
+                    ItemOnGround itemOnGround = null;
+                    col.TryGetComponent<ItemOnGround>(out itemOnGround);
+                    if (itemOnGround != null)
                     {
-                        invManager.AddItem(i.item);
+                        invManager.AddItem(itemOnGround.item);
                     }
                     Destroy(col.gameObject);
                 }

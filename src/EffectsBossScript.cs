@@ -18,9 +18,9 @@ public class EffectsBossScript : MonoBehaviour
     {
         try
         {
-            foreach (GameObject game in shadows)
+            foreach (GameObject shadow in shadows)
             {
-                Destroy(game);
+                Destroy(shadow);
             }
         }
         catch { }

@@ -128,23 +128,23 @@ public class FinalEnemy : MonoBehaviour
                 if (lastPrefab.GetComponent<BossEffect>().isOk)
                 {
                     attacking = false;
-                    int value = Random.Range(0, prefabsList.Count);
-                    Debug.Log(value);
-                    GameObject goos = Instantiate(prefabsList[value]);
+                    int index = Random.Range(0, prefabsList.Count);
+                    Debug.Log(index);
+                    GameObject effect = Instantiate(prefabsList[index]);
                     // Index 1 spawns at upPos1 with shorter lifetimes; every other index spawns at
                     // upPos.
-                    switch (value)
+                    switch (index)
                     {
                         case 1:
-                            goos.transform.position = upPos1.position;
+                            effect.transform.position = upPos1.position;
                             timer = Time.time + attackingCooldown;
-                            Destroy(goos, 1.5f);
+                            Destroy(effect, 1.5f);
                             Destroy(lastPrefab, 1f);
                             break;
                         default:
-                            goos.transform.position = upPos.position;
+                            effect.transform.position = upPos.position;
                             timer = Time.time + attackingCooldown;
-                            Destroy(goos, 3f);
+                            Destroy(effect, 3f);
                             Destroy(lastPrefab, 2f);
                             break;
                     }

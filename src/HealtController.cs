@@ -128,8 +128,8 @@ public class HealtController : MonoBehaviour
     /// </summary>
     public bool HasThirtyPercentHealt()
     {
-        float healt = maxHealt / 100 * 30;
-        if (targetHealt <= healt)
+        float threshold = maxHealt / 100 * 30;
+        if (targetHealt <= threshold)
         {
             return true;
         }
@@ -264,17 +264,17 @@ public class HealtController : MonoBehaviour
         {
             if (isEnemy1)
             {
-                Vector3 effectZ = transform.position;
+                Vector3 effectPosition = transform.position;
                 try
                 {
-                    var childs = GetComponentsInChildren<Transform>();
-                    foreach (var item in childs)
+                    var children = GetComponentsInChildren<Transform>();
+                    foreach (var item in children)
                     {
                         // The first child whose name contains "mid" in any case marks where blood
                         // spawns; without one it uses the object's own position.
                         if (item.name.ToLower().Contains("mid"))
                         {
-                            effectZ = item.transform.position;
+                            effectPosition = item.transform.position;
                             break;
                         }
                     }
@@ -284,19 +284,19 @@ public class HealtController : MonoBehaviour
                 {
                 }
 
-                Instantiate(blood, effectZ, Quaternion.identity);
+                Instantiate(blood, effectPosition, Quaternion.identity);
             }
             else
             {
-                Vector3 effectZ = transform.position;
+                Vector3 effectPosition = transform.position;
                 try
                 {
-                    var childs = GetComponentsInChildren<Transform>();
-                    foreach (var item in childs)
+                    var children = GetComponentsInChildren<Transform>();
+                    foreach (var item in children)
                     {
                         if (item.name.ToLower().Contains("mid"))
                         {
-                            effectZ = item.transform.position;
+                            effectPosition = item.transform.position;
                             break;
                         }
                     }
@@ -306,7 +306,7 @@ public class HealtController : MonoBehaviour
                 {
                 }
 
-                Instantiate(bloodPlayer, effectZ , Quaternion.identity);
+                Instantiate(bloodPlayer, effectPosition , Quaternion.identity);
                 if (canKnockbackToPlayer && GetComponent<KnightController>() == null)
                     StartCoroutine(PlayerMovement.Instance.KnockbackP(transformHit, specialKnockPower));
                 // Restores knockback after a one-off suppression by TakeDamageNoKnockback.
@@ -433,18 +433,18 @@ public class HealtController : MonoBehaviour
     {
         // Fallback spawn point uses the player's height; a child named exactly "mid" overrides it,
         // and the last match wins.
-        Vector3 effectZ = new Vector2(transform.position.x, PlayerMovement.Instance.transform.position.y);
+        Vector3 effectPosition = new Vector2(transform.position.x, PlayerMovement.Instance.transform.position.y);
         Debug.Log("blackMaterial");
 
         foreach (var item in GetComponentsInChildren<Transform>())
         {
             if (item.name == "mid")
             {
-                effectZ = item.transform.position;
+                effectPosition = item.transform.position;
             }
         }
 
-        var obj = Instantiate(particleDeadEnemy, effectZ, Quaternion.identity);
+        var obj = Instantiate(particleDeadEnemy, effectPosition, Quaternion.identity);
         obj.GetComponent<DeadAnimationScript>().start = true;
 
         Sounds.PlaySound(Sounds.Sound.DeadSoundEnemy);
@@ -483,17 +483,17 @@ public class HealtController : MonoBehaviour
     private IEnumerator WhiteFlash()
     {
         Debug.Log("whiteMaterial");
-        int blocker = 1;
+        int direction = 1;
         // Pushes the enemy 0.5 units toward the player's facing direction, read from the sign of
         // the player's x scale; slimes are not moved.
         Vector3 plrLocScale = PlayerMovement.Instance.transform.localScale;
         if (plrLocScale.x.ToString().Contains("-"))
         {
-            blocker = -1;
+            direction = -1;
         }
 
         if (GetComponent<SlimeEnemy>() == null)
-            transform.position = new Vector3(transform.position.x + (0.5f * blocker), transform.position.y);
+            transform.position = new Vector3(transform.position.x + (0.5f * direction), transform.position.y);
 
         Hitted = true;
 

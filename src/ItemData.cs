@@ -9,10 +9,10 @@ public class ItemData
 	// The asset's Id, by which a saved stack finds its asset again in a later session.
 	public string id;
 
-	public ItemData(int amountOfItem, Item itemD)
+	public ItemData(int amountOfItem, Item item)
 	{
 		amount = amountOfItem;
-		data = itemD;
-		id = itemD.Id;
+		data = item;
+		id = item.Id;
 	}
 }

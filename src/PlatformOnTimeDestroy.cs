@@ -11,21 +11,21 @@ public class PlatformOnTimeDestroy : MonoBehaviour
     [SerializeField] private Collider2D col;
     [SerializeField] private GameObject particle;
     [SerializeField] private GameObject platform;
-    private bool can;
+    private bool canStart;
 
     // Start is called before the first frame update
     void Start()
     {
         col = GetComponent<Collider2D>();
-        can = true;
+        canStart = true;
     }
 
     public void StartTimer()
     {
-        // can blocks repeated calls from restarting the cycle until the platform has respawned.
-        if(can)
+        // canStart blocks repeated calls from restarting the cycle until the platform has respawned.
+        if(canStart)
         {
-            can = false;
+            canStart = false;
 
             particle.SetActive(true);
             Sounds.PlaySound(Sounds.Sound.FallingRocks, transform.position);
@@ -49,7 +49,7 @@ public class PlatformOnTimeDestroy : MonoBehaviour
         col.enabled = true;
         platform.GetComponent<Animator>().SetBool("Go", false);
 
-        can = true;
+        canStart = true;
         particle.SetActive(false);
         GetComponent<SpriteRenderer>().enabled = true;
     }

@@ -10,7 +10,7 @@ public class PushObj : MonoBehaviour
     [SerializeField] private float radiusCheck;
     [SerializeField] private Transform checkObj;
     public bool joinedOnBlock = false;
-    private FixedJoint2D jf;
+    private FixedJoint2D joint;
     private bool canChangeState = false;
     private float timer = 0;
     private Animator animator;
@@ -42,8 +42,8 @@ public class PushObj : MonoBehaviour
         animator.SetBool("IsIdle", true);
         canChangeState = false;
         player.GetComponent<Collider2D>().sharedMaterial = sticky;
-        jf.connectedBody = null;
-        jf = null;
+        joint.connectedBody = null;
+        joint = null;
     }
     public void JoinToObj(Collider2D collision)
     {
@@ -55,11 +55,11 @@ public class PushObj : MonoBehaviour
             {
                 var rb2d = collision.attachedRigidbody;
                 Debug.Log(collision.attachedRigidbody);
-                jf = collision.GetComponent<FixedJoint2D>();
+                joint = collision.GetComponent<FixedJoint2D>();
                 player.GetComponent<Collider2D>().sharedMaterial = push;
                 if (rb2d != null)
                 {
-                    jf.connectedBody = player.GetComponent<Rigidbody2D>();
+                    joint.connectedBody = player.GetComponent<Rigidbody2D>();
                     Vector3 forceDirection = (collision.gameObject.transform.position - transform.position);
                     forceDirection.y = 0;
                     forceDirection.Normalize();

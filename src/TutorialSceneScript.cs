@@ -16,11 +16,11 @@ public class TutorialSceneScript : MonoBehaviour
         // Includes inactive objects and loaded assets, so every loaded AbilityItem counts, not
         // only active scene objects.
         abilities = Resources.FindObjectsOfTypeAll<AbilityItem>();
-        foreach (var abik in abilities)
+        foreach (var ability in abilities)
         {
-            if (abik.price == 0)
+            if (ability.price == 0)
             {
-                abik.unlocked = true;
+                ability.unlocked = true;
             }
         }
         // Overwrites any existing point total with a fixed value.
