@@ -153,11 +153,11 @@ public class AbilityController : MonoBehaviour
 
         // If several cameras share this name, the last one found wins; if none does, cam stays
         // null and the zoom coroutine throws when it sets the lens.
-        foreach (var c in GameObject.FindObjectsOfType<CinemachineVirtualCamera>())
+        foreach (var vcam in GameObject.FindObjectsOfType<CinemachineVirtualCamera>())
         {
-            if (c.name == "CM vcam1")
+            if (vcam.name == "CM vcam1")
             {
-                cam = c;
+                cam = vcam;
             }
         }
         unzoomCamSize = normalCamSize + 5f;
@@ -174,17 +174,17 @@ public class AbilityController : MonoBehaviour
     public void UpdateAbilities()
     {
         // Only AbilityItem assets that are currently loaded are written into the save data.
-        foreach (AbilityItem c in Resources.FindObjectsOfTypeAll(typeof(AbilityItem)))
+        foreach (AbilityItem item in Resources.FindObjectsOfTypeAll(typeof(AbilityItem)))
         {
             try
             {
                 // Removing the Id first lets Add overwrite an existing entry; the try keeps a
                 // failed Remove from stopping the loop. Two items with the same Id leave the later
                 // one's value.
-                SaveManager.Instance.data.unlockedAbilities.Remove(c.Id); 
+                SaveManager.Instance.data.unlockedAbilities.Remove(item.Id); 
             }
             catch { }
-            SaveManager.Instance.data.unlockedAbilities.Add(c.Id, c.unlocked);
+            SaveManager.Instance.data.unlockedAbilities.Add(item.Id, item.unlocked);
         }
     }
 
@@ -214,7 +214,7 @@ public class AbilityController : MonoBehaviour
                 {
                     startCamSize = currentCamSize;
                     // Exact float comparison works because the coroutine always ends by setting
-                    // currentCamSize to exactly v_end.
+                    // currentCamSize to exactly endSize.
                     if (startCamSize == normalCamSize)
                     {
                         isNormalCam = true;
@@ -234,12 +234,12 @@ public class AbilityController : MonoBehaviour
                     if (isNormalCam)
                     {
                         
-                        StartCoroutine(ChangeSpeed(startCamSize, unzoomCamSize, 1));
+                        StartCoroutine(ChangeCamSize(startCamSize, unzoomCamSize, 1));
                     }
                     else
                     {
                         
-                        StartCoroutine(ChangeSpeed(startCamSize, normalCamSize, 1));
+                        StartCoroutine(ChangeCamSize(startCamSize, normalCamSize, 1));
                     }   
                 }
             }
@@ -264,10 +264,10 @@ public class AbilityController : MonoBehaviour
         {
             isNormalCam = false;
         }
-        StartCoroutine(ChangeSpeed(startCamSize, normalCamSize, 1));
+        StartCoroutine(ChangeCamSize(startCamSize, normalCamSize, 1));
         }
     }
-    private IEnumerator ChangeSpeed(float v_start, float v_end, float duration)
+    private IEnumerator ChangeCamSize(float startSize, float endSize, float duration)
     {
         float elapsed = 0f;
 
@@ -275,12 +275,12 @@ public class AbilityController : MonoBehaviour
         // frames at any frame rate. For 10 to 15 the sizes are 10, 10.5 … 14.5, then a snap to 15.
         while (elapsed < duration)
         {
-            currentCamSize = Mathf.Lerp(v_start, v_end, (elapsed / duration));
+            currentCamSize = Mathf.Lerp(startSize, endSize, (elapsed / duration));
             elapsed += 0.1f;
             cam.m_Lens.OrthographicSize = currentCamSize;
             yield return null;
         }
-        currentCamSize = v_end;
+        currentCamSize = endSize;
         cam.m_Lens.OrthographicSize = currentCamSize;
         changingCam = false;
         // started is cleared half a second after changingCam, so no new zoom can start during that

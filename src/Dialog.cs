@@ -20,7 +20,7 @@ public class Dialog : MonoBehaviour
     private string[] sentences;
     int index;
     int currentChar;
-    bool writting;
+    bool writing;
     public bool completed;
     private void Awake()
     {
@@ -50,7 +50,7 @@ public class Dialog : MonoBehaviour
         MenuController.Instance.canToMenu = false;
         parent.gameObject.SetActive(true);
         currentChar = 0;
-        writting = true;
+        writing = true;
         // A character every 0.02 s after a 0.1 s delay, so 50 characters take about 1.1 s.
         InvokeRepeating("WriteNextChar", .1f, .02f);
     }
@@ -63,10 +63,10 @@ public class Dialog : MonoBehaviour
         // the next button.
         if (textDisplay.text == sentences[index])
         {
-            writting = false;
+            writing = false;
             nextBtn.gameObject.SetActive(true);
         }
-        if (Input.GetMouseButtonDown(0) && writting)
+        if (Input.GetMouseButtonDown(0) && writing)
         {
             // A click stops typing and shows the whole sentence; the check above then finishes it
             // on the next frame.

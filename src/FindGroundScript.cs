@@ -21,8 +21,8 @@ public class FindGroundScript : MonoBehaviour
         while(!isGround)
         {
             // Spustíme Raycast dolu
-            RaycastHit2D gorund = Physics2D.Raycast(transform.position, Vector2.down, distance, grondLayer);
-            if (gorund.collider == null)
+            RaycastHit2D groundHit = Physics2D.Raycast(transform.position, Vector2.down, distance, grondLayer);
+            if (groundHit.collider == null)
             {
                 distance += 0.1f; // Zvýšíme vzdálenost, pokud není nalezen kolider
             }

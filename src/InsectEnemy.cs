@@ -126,7 +126,7 @@ public class InsectEnemy : MonoBehaviour
         canMove = true;
 
         // Picks the first wander target right away so the enemy moves from the first frame.
-        GenerateNewPos1();
+        GenerateNewPosInArea();
     }
 
     private System.Collections.IEnumerator Attack()
@@ -224,12 +224,12 @@ public class InsectEnemy : MonoBehaviour
         {
             // Checked every frame; the empty catch skips the detection when
             // PlayerMovement.Instance is missing.
-            if (detected == false && Vector2.Distance((Vector2)PlayerMovement.Instance.transform.position, (Vector2)transform.position) <= attackDistance)
+            if (detected == false && Vector2.Distance(PlayerMovement.Instance.transform.position, transform.position) <= attackDistance)
             {
                 detected = true;
                 StartCoroutine(AttentionAnim());
             }
-            else if (detected == true && Vector2.Distance((Vector2)PlayerMovement.Instance.transform.position, (Vector2)transform.position) >= attackDistance)
+            else if (detected == true && Vector2.Distance(PlayerMovement.Instance.transform.position, transform.position) >= attackDistance)
             {
                 detected = false;
             }
@@ -240,7 +240,7 @@ public class InsectEnemy : MonoBehaviour
         {
             // Beyond 50 units the animator is switched off and the rest of Update is skipped, so
             // far enemies neither move nor attack.
-            if (Vector2.Distance((Vector2)PlayerMovement.Instance.transform.position, (Vector2)transform.position) >= 50)
+            if (Vector2.Distance(PlayerMovement.Instance.transform.position, transform.position) >= 50)
             {
                 if (animator) animator.enabled = false;
                 try
@@ -270,7 +270,7 @@ public class InsectEnemy : MonoBehaviour
         #region Move
         // Moves only when more than 0.5 from the target, after the post-attack wait and while not
         // attacking.
-        if (Vector2.Distance((Vector2)nextRandomPos, (Vector2)this.transform.position) >= 0.5f)
+        if (Vector2.Distance(nextRandomPos, this.transform.position) >= 0.5f)
         {
             if (Time.time > timerWaiting)
             {
@@ -309,10 +309,10 @@ public class InsectEnemy : MonoBehaviour
 
         if (attacking == true)
         {
-            Collider2D hits = Physics2D.OverlapCircle(transform.position, hitDistance, groundLayer);
+            Collider2D groundHit = Physics2D.OverlapCircle(transform.position, hitDistance, groundLayer);
             // The attack ends on reaching the charge point, touching ground, or after the ghost
             // shot finishes.
-            if ((Vector2.Distance(startAttackPos, transform.position) <= 0.5f && attacking == true) || (hits && attacking == true) || ghostAttackDone == true)
+            if ((Vector2.Distance(startAttackPos, transform.position) <= 0.5f && attacking == true) || (groundHit && attacking == true) || ghostAttackDone == true)
             {
                 ghostAttackDone = false;
                 rb.velocity = Vector2.zero;
@@ -342,7 +342,7 @@ public class InsectEnemy : MonoBehaviour
 
         yield return new WaitForSeconds(cooldownChangeNextPos);
 
-        GenerateNewPos1();
+        GenerateNewPosInArea();
 
         yield return new WaitForSeconds(cooldownMove);
 
@@ -355,7 +355,7 @@ public class InsectEnemy : MonoBehaviour
     /// <summary>
     /// Picks a random point inside the area box and flips the sprite to face it.
     /// </summary>
-    private void GenerateNewPos1()
+    private void GenerateNewPosInArea()
     {
         if (attacking)
             return;

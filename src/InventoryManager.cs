@@ -47,9 +47,9 @@ public class InventoryManager : MonoBehaviour
     {
         // Same item asset adds to the existing stack; the whole stack entry is replaced, not
         // edited in place.
-        if (ContaintItem(item, out var x))
+        if (ContaintItem(item, out var index))
         {
-            Items[x] = new ItemData(Items[x].amount + item.amount, item);
+            Items[index] = new ItemData(Items[index].amount + item.amount, item);
         }
         else
         {

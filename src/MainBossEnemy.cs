@@ -182,9 +182,9 @@ public class MainBossEnemy : MonoBehaviour
             closed = true;
             Sounds.PlayBackgroundFightSound(Sounds.Sound.BackgroundSoundLastBossFight);
 
-            foreach (var item in walls)
+            foreach (var wall in walls)
             {
-                item.SetActive(true);
+                wall.SetActive(true);
             }
         }
 

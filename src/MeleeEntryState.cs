@@ -7,7 +7,6 @@ public class MeleeEntryState : State
     public override void OnEnter(StateMachine _stateMachine)
     {
         base.OnEnter(_stateMachine);
-        State state = new GroundEntryState();
-        stateMachine.SetNextState(state);
+        stateMachine.SetNextState(new GroundEntryState());
     }
 }

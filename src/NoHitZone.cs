@@ -4,23 +4,23 @@ public class NoHitZone : MonoBehaviour
 {
     [SerializeField] private float distance;
     [SerializeField] private GunScript playerGun;
-    private bool was;
+    private bool playerInside;
 
     void Update()
     {
         // While the player is inside the zone, damage and the gun are disabled again every frame.
         if(Vector2.Distance(PlayerMovement.Instance.transform.position, transform.position) <= distance)
         {
-            was = true;
+            playerInside = true;
             PlayerMovement.Instance.GetComponent<AbilityController>().CanGivingDamage = false;
             playerGun.ChangeStateCanAttacking(false);
         }
 
         // At exactly distance, both blocks run in the same frame and damage ends up enabled. Only
         // ability damage is restored here, not the gun.
-        if(Vector2.Distance(PlayerMovement.Instance.transform.position, transform.position) >= distance && was)
+        if(Vector2.Distance(PlayerMovement.Instance.transform.position, transform.position) >= distance && playerInside)
         {
-            was = false;
+            playerInside = false;
             PlayerMovement.Instance.GetComponent<AbilityController>().CanGivingDamage = true;
         }
     }

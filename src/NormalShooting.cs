@@ -68,13 +68,13 @@ public class NormalShooting : MonoBehaviour
 
         for (int i = 0; i < countBullets; i++)
         {
-            float projectileAmim = aimAngle - angleStep * i + transform.eulerAngles.z;
+            float projectileAngle = aimAngle - angleStep * i + transform.eulerAngles.z;
             // Each bullet is rotated to its travel angle plus 90°.
-            var obj = Instantiate(xpPrefab, transform.position, Quaternion.Euler(0f, 0f, projectileAmim+90));
+            var bullet = Instantiate(xpPrefab, transform.position, Quaternion.Euler(0f, 0f, projectileAngle+90));
 
-            obj.GetComponent<Collider2D>().isTrigger = true;
+            bullet.GetComponent<Collider2D>().isTrigger = true;
             // Speed is radius times bulletSpeed.
-            obj.GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Cos(projectileAmim * Mathf.Deg2Rad), Mathf.Sin(projectileAmim * Mathf.Deg2Rad)) * radius * bulletSpeed;
+            bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Cos(projectileAngle * Mathf.Deg2Rad), Mathf.Sin(projectileAngle * Mathf.Deg2Rad)) * radius * bulletSpeed;
         }
 
 
@@ -105,13 +105,13 @@ public class NormalShooting : MonoBehaviour
         Gizmos.color = Color.red;
 
         // Repeats Shoot's angle maths to mark each bullet direction at distance radius.
-        float aimAngle2 = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + projectileSpread / 2;
-        float angleStep2 = projectileSpread / Mathf.Max(countBullets - 1, 1);
+        float aimAngle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + projectileSpread / 2;
+        float angleStep = projectileSpread / Mathf.Max(countBullets - 1, 1);
 
         for (int i = 0; i < countBullets; i++)
         {
-            float projectileAmim = aimAngle2 - angleStep2 * i + transform.eulerAngles.z;
-            Gizmos.DrawWireSphere((Vector2)transform.position + new Vector2(Mathf.Cos(projectileAmim * Mathf.Deg2Rad), Mathf.Sin(projectileAmim * Mathf.Deg2Rad)) * radius, 0.3f);
+            float projectileAngle = aimAngle - angleStep * i + transform.eulerAngles.z;
+            Gizmos.DrawWireSphere((Vector2)transform.position + new Vector2(Mathf.Cos(projectileAngle * Mathf.Deg2Rad), Mathf.Sin(projectileAngle * Mathf.Deg2Rad)) * radius, 0.3f);
 
         }
     }

@@ -9,7 +9,7 @@ public class RipplePostProcessor : MonoBehaviour
     [Range(0, 1)]
     public float Friction = 0.9f;
     [SerializeField] private float Size = 0.1f;
-    bool go = false;
+    bool isRippling = false;
 
 
     void Awake()
@@ -19,7 +19,7 @@ public class RipplePostProcessor : MonoBehaviour
     }
     public void ResetAmount()
     {
-        go = false;
+        isRippling = false;
         Amount = MaxAmount;
     }
 
@@ -31,29 +31,29 @@ public class RipplePostProcessor : MonoBehaviour
         float halfwidth = Screen.width / 2.0f;
         Amount = 0.0f;
         // The screen's centre in viewport units, used when the player cannot be placed on screen.
-        Vector3 v = new Vector2(halfwidth / Screen.width, halfheight / Screen.height);
+        Vector3 focalPoint = new Vector2(halfwidth / Screen.width, halfheight / Screen.height);
         try
         {
-             v = Camera.main.ScreenToViewportPoint(Camera.main.WorldToScreenPoint(PlayerMovement.Instance.transform.position));
+             focalPoint = Camera.main.ScreenToViewportPoint(Camera.main.WorldToScreenPoint(PlayerMovement.Instance.transform.position));
         }
         catch
         {
 
         }
         
-        RippleMaterial.SetVector("_FocalPoint", new Vector2(v.x, v.y));
-        go = true;
+        RippleMaterial.SetVector("_FocalPoint", new Vector2(focalPoint.x, focalPoint.y));
+        isRippling = true;
     }
     void Update()
     {
-        if (go)
+        if (isRippling)
         {
             RippleMaterial.SetFloat("_Amount", Amount);
             Amount += Friction;
             if (Amount > MaxAmount)
             {
                 RippleMaterial.SetFloat("_Size", 0f);
-                go = false;
+                isRippling = false;
             }
         }
 

@@ -55,17 +55,17 @@ public class SpikeUp : MonoBehaviour
     }
     private void Start()
     {
-        bool b = false;
+        bool alreadyRegistered = false;
         // Registers each UniqueID only once in the save manager's list, even if Start runs again.
-        SaveManager.Instance.spikesAll.RemoveAll(k => k == null);
-        foreach(var k in SaveManager.Instance.spikesAll)
+        SaveManager.Instance.spikesAll.RemoveAll(spike => spike == null);
+        foreach(var spike in SaveManager.Instance.spikesAll)
         {
-            if (GetComponent<UniqueID>().ID.ToString() == k.GetComponent<UniqueID>().ID.ToString())
+            if (GetComponent<UniqueID>().ID.ToString() == spike.GetComponent<UniqueID>().ID.ToString())
             {
-                b = true;
+                alreadyRegistered = true;
             }
         }
-        if (!b)
+        if (!alreadyRegistered)
         {
             SaveManager.Instance.spikesAll.Add(this);
         }
@@ -95,8 +95,8 @@ public class SpikeUp : MonoBehaviour
         }
         else
         {
-            RaycastHit2D hit1 = Physics2D.Raycast(transform.position, Vector3.down, distance + 0.1f, groundLayer);
-            if (!hit1.collider)
+            RaycastHit2D longerHit = Physics2D.Raycast(transform.position, Vector3.down, distance + 0.1f, groundLayer);
+            if (!longerHit.collider)
             {
                 
                 distance += 0.1f;
@@ -110,10 +110,10 @@ public class SpikeUp : MonoBehaviour
         }
         // The player is detected within a 1-unit circle at the spike's landing point, not under
         // the spike itself.
-        var col =Physics2D.OverlapCircle(new Vector2(transform.position.x, transform.position.y - distance),1f, playerLayer);
+        var player =Physics2D.OverlapCircle(new Vector2(transform.position.x, transform.position.y - distance),1f, playerLayer);
         // falling guards against retriggering; the drop starts at 20 units per second plus
         // gravity.
-        if (!falling&&col && !PlayerMovement.Instance.GetComponent<AbilityController>().IsDead && Time.time > timerReset) 
+        if (!falling&&player && !PlayerMovement.Instance.GetComponent<AbilityController>().IsDead && Time.time > timerReset) 
         {
             falling = true;
             Sounds.PlaySound(Sounds.Sound.KrapnikBreak);

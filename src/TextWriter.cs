@@ -9,7 +9,7 @@ public class TextWriter : MonoBehaviour
     [SerializeField] float speed;
     [SerializeField] int currentChar;
     [SerializeField] TextMeshProUGUI textM;
-    bool writed;
+    bool written;
     /// <summary>
     /// Text set in the editor is captured and then cleared, ready to type out.
     /// </summary>
@@ -22,7 +22,7 @@ public class TextWriter : MonoBehaviour
     }
     public void Write()
     {
-        if (!writed)
+        if (!written)
         {
             currentChar = 0;
             // One character every speed seconds; calling again before it finishes starts a second
@@ -32,7 +32,7 @@ public class TextWriter : MonoBehaviour
     }
     private void Update()
     {
-        if (writed)
+        if (written)
         {
             // Once marked written, the full text is shown each frame, skipping the typing.
             textM.text = textToWrite;
@@ -40,7 +40,7 @@ public class TextWriter : MonoBehaviour
     }
     public void IsWrited()
     {
-        writed = true;
+        written = true;
     }
     private void WriteNextChar()
     {
@@ -49,7 +49,7 @@ public class TextWriter : MonoBehaviour
         if (currentChar == textToWrite.Length)
         {
             CancelInvoke();
-            writed = true;
+            written = true;
             // Records this text as written in the save.
             SaveManager.Instance.data.writedFairyTexts.Add(GetComponent<UniqueID>().ToString());
         }
