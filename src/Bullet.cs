@@ -62,14 +62,14 @@ public class Bullet : MonoBehaviour
                 return;
             }
             currentBounces++;
-            EletricallyBullet et;
-            TryGetComponent<EletricallyBullet>(out et);
-            if (et != null)
+            EletricallyBullet electricBullet;
+            TryGetComponent<EletricallyBullet>(out electricBullet);
+            if (electricBullet != null)
             {
                 if (!called)
                 {
                     called = true;
-                    et.Show();
+                    electricBullet.Show();
                 }
             }
             else
@@ -84,10 +84,10 @@ public class Bullet : MonoBehaviour
                 {
                     // lastVelocity is recorded only at launch, so every reflection mirrors the
                     // launch direction at launch speed.
-                    float speed = lastVelocity.magnitude;
+                    float bounceSpeed = lastVelocity.magnitude;
                     Vector2 reflect = Vector2.Reflect(lastVelocity.normalized, collision.contacts[0].normal);
 
-                    rb.velocity = reflect * Mathf.Max(speed, 0);
+                    rb.velocity = reflect * Mathf.Max(bounceSpeed, 0);
 
                     directionOnGround = reflect;
                 }
@@ -120,53 +120,53 @@ public class Bullet : MonoBehaviour
         }
         // Scale is the charge fraction, floored at minSize. With max 100 and min 0.3, scale stays
         // 0.3 until charge 30 and then reaches 1.
-        float val = currentAttackCharge / maxAttackCharge;
-        if (val < minSize)
+        float scale = currentAttackCharge / maxAttackCharge;
+        if (scale < minSize)
         {
-            val = minSize;
+            scale = minSize;
         }
-        if (val > maxAttackCharge)
+        if (scale > maxAttackCharge)
         {
-            val = maxAttackCharge;
+            scale = maxAttackCharge;
         }
-    transform.transform.localScale = new Vector2(val,val);
+    transform.localScale = new Vector2(scale,scale);
         // The collider radius stays half the current scale.
-        col.GetComponent<CircleCollider2D>().radius = val / 2;
+        col.GetComponent<CircleCollider2D>().radius = scale / 2;
     }
 
     void Update()
     {
         if (canDetect)
         {
-            Collider2D col = Physics2D.OverlapCircle(transform.position, distandeDetect, toHit);
-            if (col)
+            Collider2D hitCollider = Physics2D.OverlapCircle(transform.position, distandeDetect, toHit);
+            if (hitCollider)
             {
                 move = false;
                 rb.velocity = Vector2.zero;
-                HealtController h = null;
-                col.gameObject.TryGetComponent<HealtController>(out h);
-                if (h != null)
+                HealtController healthController = null;
+                hitCollider.gameObject.TryGetComponent<HealtController>(out healthController);
+                if (healthController != null)
                 {
                     // The player takes damage without knockback; everything else gets knockback
                     // away from this transform.
-                    if(h.GetComponent<PlayerMovement>())
+                    if(healthController.GetComponent<PlayerMovement>())
                     {
-                        h.TakeDamageNoKnockback(Damage);
+                        healthController.TakeDamageNoKnockback(Damage);
                     }
                     else
                     {
-                        h.TakeDamage(Damage,true,transform);
+                        healthController.TakeDamage(Damage,true,transform);
                     }
                 }
                 {
-                    EletricallyBullet et;
-                    TryGetComponent<EletricallyBullet>(out et);
-                    if (et != null)
+                    EletricallyBullet electricBullet;
+                    TryGetComponent<EletricallyBullet>(out electricBullet);
+                    if (electricBullet != null)
                     {
                         if(!called)
                         {
                           called = true;
-                          et.Show();
+                          electricBullet.Show();
                         }
                     }
                     else
@@ -175,13 +175,13 @@ public class Bullet : MonoBehaviour
                     }
                 }
             }
-            RaycastHit2D [] ray = null;
+            RaycastHit2D [] groundHits = null;
             // A zero-distance cast acts as a 0.8-radius overlap test against ground, and it also
             // yields a contact normal for reflection.
-            ray = Physics2D.CircleCastAll(transform.position, 0.8f, target - transform.position, 0, groundLayer);
+            groundHits = Physics2D.CircleCastAll(transform.position, 0.8f, target - transform.position, 0, groundLayer);
 
             // A bounce is counted once per touch of the ground, not on every frame of it.
-            if (ray.Length != 0 && !onGround)
+            if (groundHits.Length != 0 && !onGround)
             {
                 currentBounces++;
                 if (bounces == 0 || currentBounces >= bounces)
@@ -190,15 +190,15 @@ public class Bullet : MonoBehaviour
                 }
                 else
                 {
-                    float speed = lastVelocity.magnitude;
-                    Vector2 reflect = Vector2.Reflect(lastVelocity.normalized, ray[0].normal);
+                    float bounceSpeed = lastVelocity.magnitude;
+                    Vector2 reflect = Vector2.Reflect(lastVelocity.normalized, groundHits[0].normal);
 
-                    rb.velocity = reflect * Mathf.Max(speed, 0);
+                    rb.velocity = reflect * Mathf.Max(bounceSpeed, 0);
 
                     directionOnGround = reflect;
                 }
             }
-            onGround = ray.Length != 0;
+            onGround = groundHits.Length != 0;
 
             if (move)
             {

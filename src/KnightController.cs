@@ -43,7 +43,7 @@ public class KnightController : MonoBehaviour
     private float scale;
     private bool setted;
     private bool canMove = true;
-    private float s;
+    private float facingSign;
     private bool closed;
     [SerializeField] private float pointPower;
     [SerializeField] private float minPointPower;
@@ -334,17 +334,15 @@ public class KnightController : MonoBehaviour
             goOnPlayer = false;
         }
 
-        Vector2 curScale = transform.localScale;
-
-        // s is the facing sign (+1 or -1) from the sign of the x scale; the wall raycasts use it
-        // as their direction.
-        if (curScale.x.ToString().Contains("-"))
+        // facingSign is +1 or -1, from the sign of the x scale; the wall raycasts use it as their
+        // direction.
+        if (transform.localScale.x.ToString().Contains("-"))
         {
-            s = -1;
+            facingSign = -1;
         }
         else
         {
-            s = 1;
+            facingSign = 1;
         }
         StopWall();
 
@@ -377,7 +375,7 @@ public class KnightController : MonoBehaviour
     private void StopWall()
     {
 
-        RaycastHit2D hit = Physics2D.Raycast(mid.position, Vector2.right * s, wallStoped, layerWall);
+        RaycastHit2D hit = Physics2D.Raycast(mid.position, Vector2.right * facingSign, wallStoped, layerWall);
         if (hit.collider)
         {
             
@@ -397,15 +395,15 @@ public class KnightController : MonoBehaviour
     /// </summary>
     private void KnockPoint()
     {
-        RaycastHit2D hit = Physics2D.Raycast(mid.position, Vector2.right * s, currentPointPower, layerWall);
+        RaycastHit2D hit = Physics2D.Raycast(mid.position, Vector2.right * facingSign, currentPointPower, layerWall);
         if (hit)
         {
             currentPointPower -= 0.1f;
         }
         else
         {
-            RaycastHit2D hit1 = Physics2D.Raycast(mid.position, Vector2.right * s, currentPointPower + 0.1f, layerWall);
-            if (!hit1) currentPointPower += 0.1f;
+            RaycastHit2D nextStepHit = Physics2D.Raycast(mid.position, Vector2.right * facingSign, currentPointPower + 0.1f, layerWall);
+            if (!nextStepHit) currentPointPower += 0.1f;
         }
         if (currentPointPower <= minPointPower)
         {
@@ -428,8 +426,7 @@ public class KnightController : MonoBehaviour
     {
         if(Vector2.Distance(mid.position, playerTransform.position) >= distanceToWalk)
         {
-            float distance = Vector2.Distance(mid.position, playerTransform.position);
-            distanceToWalk = distance + 5;
+            distanceToWalk = Vector2.Distance(mid.position, playerTransform.position) + 5;
         }
     }
     private void StopAttack()
@@ -452,9 +449,9 @@ public class KnightController : MonoBehaviour
         Gizmos.DrawWireSphere(attackPos.position, distanceToDeffense);
         Gizmos.DrawWireSphere(attackPos.position, distanceToDistanceAttack);
         Gizmos.color = Color.green;
-        Gizmos.DrawRay(mid.position, Vector2.right * s * currentPointPower);
-        Gizmos.DrawWireSphere(new Vector2(mid.position.x + s * currentPointPower, mid.position.y), 0.5f);
+        Gizmos.DrawRay(mid.position, Vector2.right * facingSign * currentPointPower);
+        Gizmos.DrawWireSphere(new Vector2(mid.position.x + facingSign * currentPointPower, mid.position.y), 0.5f);
         Gizmos.color = Color.yellow;
-        Gizmos.DrawRay(new Vector2(mid.position.x, mid.position.y - 0.5f), Vector2.right * s * wallStoped);
+        Gizmos.DrawRay(new Vector2(mid.position.x, mid.position.y - 0.5f), Vector2.right * facingSign * wallStoped);
     }
 }

@@ -232,16 +232,16 @@ public static class Sounds
     }
 
     /// <summary>
-    /// Source follows transformTarget through EletricalPoint, so the sound moves with it; maxDistan
+    /// Source follows transformTarget through EletricalPoint, so the sound moves with it; maxDistance
     /// sets where the linear rolloff reaches zero.
     /// </summary>
-    public static void PlaySound(Sound sound, Transform transformTarget, bool targeting, float maxDistan =10)
+    public static void PlaySound(Sound sound, Transform transformTarget, bool targeting, float maxDistance =10)
     {
         if (CanPlaySound(sound))
         {
             GameObject soundGameObject = new GameObject("SoundTrigred");
-            var tg = soundGameObject.AddComponent<EletricalPoint>();
-            tg.StartTargeting(transformTarget);
+            var follower = soundGameObject.AddComponent<EletricalPoint>();
+            follower.StartTargeting(transformTarget);
             soundGameObject.transform.position = transformTarget.position;
 
 
@@ -249,7 +249,7 @@ public static class Sounds
             audioSource.outputAudioMixerGroup = SoundManager.Instance.mixer;
 
             audioSource.minDistance = 0;
-            audioSource.maxDistance = maxDistan;
+            audioSource.maxDistance = maxDistance;
 
             audioSource.spatialBlend = 1;
             audioSource.rolloffMode = AudioRolloffMode.Linear;

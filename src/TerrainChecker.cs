@@ -34,8 +34,8 @@ public class TerrainChecker : MonoBehaviour
     }
     public void CheckLayers()
     {
-        RaycastHit2D hit1 = Physics2D.Raycast(transform.position, Vector2.down, direction, ground);
-        if (hit1.collider)
+        RaycastHit2D groundHit = Physics2D.Raycast(transform.position, Vector2.down, direction, ground);
+        if (groundHit.collider)
         {
             
             // Footsteps are swapped only when the terrain changes.
