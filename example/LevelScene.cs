@@ -573,6 +573,11 @@ public static class LevelScene
         GameObject knight = Foe("Knight", 305, 1.25f, 1, 2.5f, 80, true, false, out Transform mid, out GameObject attention);
         GameObject arena = Util.Obj("KnightArena", null, 305, 0);
         var walls = new List<GameObject> { Hidden(Box("ArenaWallLeft", arena.transform, 285, 6, 1, 12, Wall)), Hidden(Box("ArenaWallRight", arena.transform, 325, 6, 1, 12, Wall)) };
+        // A checkpoint inside the left wall, passed before the walls rise, so a death in the fight respawns in the arena.
+        GameObject arenaCheckpoint = Art(Util.Obj("ArenaCheckpoint", null, 289, 1));
+        Id(arenaCheckpoint);
+        Util.Add<Animator>(arenaCheckpoint);
+        Util.Add<Checkpoint>(arenaCheckpoint, ("distanceToGiveCheckpoint", 1.5f));
         Util.Add<ShieldScript>(knight, ("shield", Util.Obj("Shield", knight.transform, 305.8f, 1.25f)), ("multiplayer", 1.5f), ("multiplayer1", 2.5f),
             ("layerPlayer", Mask(PlayerLayer)), ("delayStay", 0.5f));
         Util.Add<KnightController>(knight, ("speed", 2f), ("distanceToWalk", 8f), ("delayToRotate", 0.5f), ("distanceToAttack", 2f), ("distanceToDeffense", 2.5f),

@@ -196,6 +196,7 @@ public class HealtController : MonoBehaviour
     {
         curentHealtSetted = value;
         curentHealt = value;
+        targetHealt = value;
     }
 
     /// <summary>

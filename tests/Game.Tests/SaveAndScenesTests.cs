@@ -11,6 +11,7 @@ public class SaveAndScenesTests : GameTest
         GameObject player = null;
         Host.RegisterScene("Level", () =>
         {
+            Assets.Register();
             Managers();
             Box("Ground", 0, -0.5f, 40, 1, GroundLayer);
             player = Player(0, 1);
@@ -47,6 +48,11 @@ public class SaveAndScenesTests : GameTest
         Assert.Equal(40, health.GetCurrentHealt());
         Assert.True(abilities.ComboItem.unlocked);
         Assert.False(abilities.MagnetItem.unlocked);
+
+        // The loaded health is the one a hit starts from.
+        health.TakeDamage(10, false, player.transform);
+        Host.Seconds(1);
+        Assert.Equal(30, health.GetCurrentHealt());
     }
 
     [Fact]
