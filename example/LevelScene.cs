@@ -51,6 +51,15 @@ public static class LevelScene
         return go;
     }
 
+    // A checkpoint with its own id, taken when the player walks past it.
+    static void Checkpoint(string name, float x)
+    {
+        GameObject checkpoint = Art(Util.Obj(name, null, x, 1));
+        Id(checkpoint);
+        Util.Add<Animator>(checkpoint);
+        Util.Add<Checkpoint>(checkpoint, ("distanceToGiveCheckpoint", 1.5f));
+    }
+
     static TextMeshProUGUI Text(string name, Transform parent, string text = "")
     {
         var t = Util.Add<TextMeshProUGUI>(Util.Obj(name, parent));
@@ -376,10 +385,7 @@ public static class LevelScene
         Util.Add<Light2D>(lamp);
         Util.Add<RenderDistanceScript>(lamp, ("distance", 15f), ("spriteRender", true), ("light2D", true));
 
-        GameObject checkpoint = Art(Util.Obj("Checkpoint", null, 10, 1));
-        Id(checkpoint);
-        Util.Add<Animator>(checkpoint);
-        Util.Add<Checkpoint>(checkpoint, ("distanceToGiveCheckpoint", 1.5f));
+        Checkpoint("Checkpoint", 10);
 
         // The fairy flies 0 -> 1 after the first check and 2 -> 3 after the second, typing one text each time.
         GameObject fairy = Art(Util.Obj("Fairy", null, 14, 3));
@@ -574,10 +580,7 @@ public static class LevelScene
         GameObject arena = Util.Obj("KnightArena", null, 305, 0);
         var walls = new List<GameObject> { Hidden(Box("ArenaWallLeft", arena.transform, 285, 6, 1, 12, Wall)), Hidden(Box("ArenaWallRight", arena.transform, 325, 6, 1, 12, Wall)) };
         // A checkpoint inside the left wall, passed before the walls rise, so a death in the fight respawns in the arena.
-        GameObject arenaCheckpoint = Art(Util.Obj("ArenaCheckpoint", null, 289, 1));
-        Id(arenaCheckpoint);
-        Util.Add<Animator>(arenaCheckpoint);
-        Util.Add<Checkpoint>(arenaCheckpoint, ("distanceToGiveCheckpoint", 1.5f));
+        Checkpoint("ArenaCheckpoint", 289);
         Util.Add<ShieldScript>(knight, ("shield", Util.Obj("Shield", knight.transform, 305.8f, 1.25f)), ("multiplayer", 1.5f), ("multiplayer1", 2.5f),
             ("layerPlayer", Mask(PlayerLayer)), ("delayStay", 0.5f));
         Util.Add<KnightController>(knight, ("speed", 2f), ("distanceToWalk", 8f), ("delayToRotate", 0.5f), ("distanceToAttack", 2f), ("distanceToDeffense", 2.5f),
