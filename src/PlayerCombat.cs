@@ -174,7 +174,7 @@ public class PlayerCombat : MonoBehaviour
     {
         GetComponent<Rigidbody2D>().gravityScale = 1;
         animator.SetBool("Completed", true);
-        abilityController.CanMove = true;
+        abilityController.CanMove = !abilityController.IsDead;
     }
 
     private void AttackCharge()

@@ -978,7 +978,7 @@ public class PlayerMovement : MonoBehaviour
 
         yield return new WaitForSeconds(0.2f);
         rb.gravityScale = 1;
-        abilityController.CanMove = true;
+        abilityController.CanMove = !abilityController.IsDead;
         knockbacking = false;
     }
     public IEnumerator DashKnockBack(Vector3 target, float delay)

@@ -68,6 +68,19 @@ public class WorldTests : GameTest
         // A swing into the raised shield pushes the player back.
         Play("mouse 0", "wait 30");
         Assert.True(Hero.position.x < 301);
+        // A push that kills leaves the player where they fell, with `a` held and the sword clicked, until Respawn.
+        Play("hold a", "wait 5");
+        health.SetHealt(5);
+        knight.GetComponent<KnightController>().KnockBackPlayer();
+        Play("wait 60");
+        float fell = Hero.position.x;
+        Play("mouse 0", "wait 60");
+        Assert.Equal(fell, Hero.position.x, 2);
+        Assert.False(Hero.GetComponent<AbilityController>().CanMove);
+        Play("release a", "click Respawn");
+        float respawned = Hero.position.x;
+        Play("hold d", "wait 30", "release d");
+        Assert.True(Hero.position.x > respawned + 1);
         Slay(knight);
         Assert.False(Shown("ArenaWallLeft") || Shown("ArenaWallRight"));
         Assert.True(DontDestroyThis1.Instance.go);
